@@ -1,6 +1,6 @@
 using System;
-using DichiarazioniOfflineWPF2017.Model;
-using DichiarazioniOfflineWPF2017.DAL;
+using DichiarazioniOfflineWPF.Model;
+using DichiarazioniOfflineWPF.DAL;
 using System.Collections.ObjectModel;
 using System.Configuration;
 

@@ -1,4 +1,4 @@
-using DichiarazioniOfflineWPF2017.Model;
+using DichiarazioniOfflineWPF.Model;
 using System.Collections.ObjectModel;
 
 namespace DichiarazioniOfflineWPF2017.BL

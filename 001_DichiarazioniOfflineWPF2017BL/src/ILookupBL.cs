@@ -1,11 +1,13 @@
 using System.Collections.Generic;
-using DichiarazioniOfflineWPF2017.Model;
+using DichiarazioniOfflineWPF.Model;
 
 namespace DichiarazioniOfflineWPF2017.BL
 {
     /// <summary>
     /// Lookups of provinces, municipalities and generic code tables. Every call reads through a
     /// fresh DAL connection.
+    /// Business-layer contract for reference data; callers depend on this interface so the data
+    /// source behind it can be swapped.
     /// </summary>
     public interface ILookupBL
     {
@@ -19,6 +21,9 @@ namespace DichiarazioniOfflineWPF2017.BL
         /// </summary>
         List<BaseLookup> BaseLookupGet(string tbname);
         BaseLookup BaseLookupItemGetById(string tbname, int Id);
+        /// <summary>
+        /// Looks up by code, not by Id.
+        /// </summary>
         BaseLookup BaseLookupItemGetByCodice(string tbname, string codice);
         List<TipoFornitore> TipoFornitoreGet();
         List<TipoDomiciliazione> TipoDomiciliazioneGet();

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using DichiarazioniOfflineWPF2017.DAL;
-using DichiarazioniOfflineWPF2017.Model;
+using DichiarazioniOfflineWPF.DAL;
+using DichiarazioniOfflineWPF.Model;
 
 namespace DichiarazioniOfflineWPF2017.BL
 {

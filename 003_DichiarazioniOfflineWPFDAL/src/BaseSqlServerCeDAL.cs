@@ -5,6 +5,9 @@ using Dapper;
 using DichiarazioniOfflineWPF.Model;
 using System.Data.SqlClient;
 using System.Configuration;
+using System.Linq;
+using System.Xml.Linq;
+using System.Xml.XPath;
 
 namespace DichiarazioniOfflineWPF.DAL
 {
@@ -28,16 +31,29 @@ namespace DichiarazioniOfflineWPF.DAL
         { }
 
         /// <summary>
-        /// Null until a derived class or caller sets it; Dispose allows for that.
+        /// The SQL of every command, from the commands file embedded in this assembly.
         /// </summary>
-        protected IDbConnection Connection { get; set; }
+        private static readonly XDocument Comandi = XDocument.Load(typeof(AvailableConnections).Assembly.GetManifestResourceStream("DichiarazioniOfflineWPF.DAL.Commands.xml"));
+
+        /// <summary>
+        /// Null until DALManager, or a derived class, sets it; Dispose allows for that.
+        /// </summary>
+        protected internal IDbConnection Connection { get; set; }
 
         public string GetCommand(string item)
         {
-            // The key is placed inside an XPath-like string with single quotes, so a key
-            // containing a quote cannot match; a missing section makes ToString throw
+            // The key is placed inside an XPath string with single quotes, so a key containing a
+            // quote cannot match; a missing key makes the Attribute call throw
             // NullReferenceException.
-            return ConfigurationManager.GetSection("commands/CE/add[@key='" + item + "']").ToString();
+            return Comandi.XPathSelectElement("commands/CE/add[@key='" + item + "']").Attribute("value").Value;
+        }
+
+        /// <summary>
+        /// The identity of the row just inserted, read on the same open connection.
+        /// </summary>
+        protected int GetIdentity()
+        {
+            return SqlMapper.Query<int>(Connection, "SELECT @@IDENTITY").Single();
         }
 
         public void Dispose()

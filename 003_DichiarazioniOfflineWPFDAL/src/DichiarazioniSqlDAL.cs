@@ -900,13 +900,13 @@ namespace DichiarazioniOfflineWPF.DAL
                     bool check = false;
                     switch (per.TipoAttivita)
                     {
-                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_PREC.AUTONOMOPRECEDENTE:
+                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_PREC.HaPrestatoAutonoma:
                             check = item.FlagHaPrestatoAutonoma;
                             break;
-                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_PREC.DIPENDENTEPRECEDENTE:
+                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_PREC.HaPrestatoDipendente:
                             check = item.FlagHaPrestatoDipendente;
                             break;
-                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_PREC.LEGGE68PRECEDENTE:
+                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_PREC.Legge68:
                             check = item.FlagLegge68;
                             break;
                     }
@@ -959,25 +959,25 @@ namespace DichiarazioniOfflineWPF.DAL
                     bool check = false;
                     switch (per.TipoAttivita)
                     {
-                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_CORRENTE.AUTONOMOCORRENTE:
+                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_CORRENTE.HaPrestatoAutonoma:
                             check = item.FlagHaPrestatoAutonoma;
                             break;
-                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_CORRENTE.DIPENDENTECORRENTE:
+                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_CORRENTE.HaPrestatoDipendente:
                             check = item.FlagHaPrestatoDipendente;
                             break;
-                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_CORRENTE.LEGGE68CORRENTE:
+                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_CORRENTE.Legge68:
                             check = item.FlagLegge68;
                             break;
-                        // NOWORK never sets check, so periods of this type are never stored.
-                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_CORRENTE.NOWORK:
+                        // NoAttivita never sets check, so periods of this type are never stored.
+                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_CORRENTE.NoAttivita:
                             break;
-                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_CORRENTE.PRESTA_AUTONOMOCORRENTE:
+                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_CORRENTE.PrestaAutonoma:
                             check = item.FlagPrestaAutonoma;
                             break;
-                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_CORRENTE.PRESTA_DIPENDENTECORRENTE:
+                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_CORRENTE.PrestaDipendente:
                             check = item.FlagPrestaDipendente;
                             break;
-                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_CORRENTE.OCCUPATO:
+                        case Model.ModelEnum.TIPOLOGIA_ATTIVITALAVORATIVA_CORRENTE.Occupato:
                             check = item.FlagOccupato;
                             break;
 
@@ -1763,7 +1763,7 @@ namespace DichiarazioniOfflineWPF.DAL
                 //Elimina dichiarzione in funzione del modell
                 switch ((Model.ModelEnum.TIPOLOGIA_MODELLI)Dichiarazione.Stringa.IdTipoModello)
                 {
-                    case Model.ModelEnum.TIPOLOGIA_MODELLI.MODELLO_ICRIC:
+                    case Model.ModelEnum.TIPOLOGIA_MODELLI.ICRIC:
                         DeleteRicoveri(Dichiarazione);
                         // Indemnity type 1 is the accompaniment record and type 2 is attendance;
                         // any other value leaves ret false.
@@ -1773,12 +1773,12 @@ namespace DichiarazioniOfflineWPF.DAL
                         else if (Dichiarazione.Stringa.IdTipoIndennita == 2)
                             ret = DeleteICRIC_Frequenza(Dichiarazione);
                         break;
-                    case Model.ModelEnum.TIPOLOGIA_MODELLI.MODELLO_ICLAV:
+                    case Model.ModelEnum.TIPOLOGIA_MODELLI.ICLAV:
                         DeleteAttivitaLavorativaICLAV(Dichiarazione);
                         ret = SqlMapper.Execute(this.Connection, this.GetCommand("cmdICLAVDelete"), new DynamicParameters
                                         (new { Id = Dichiarazione.Id })) > 0;
                         break;
-                    case Model.ModelEnum.TIPOLOGIA_MODELLI.MODELLO_ACC_AS_PS:
+                    case Model.ModelEnum.TIPOLOGIA_MODELLI.ACC_AS_PS:
                         ret = this.DeleteSoggiorni(Dichiarazione.Id);
                         // Hospital stays are deleted only for AS types 2 and 4.
                         if (Dichiarazione.Stringa.IdTipoAS == 2 || Dichiarazione.Stringa.IdTipoAS == 4)

@@ -6,7 +6,8 @@ using System.ComponentModel.DataAnnotations;
 namespace DichiarazioniOfflineWPF.Model
 {
     /// <summary>
-    /// A declaration type that adds the previous year's stays to the base data.
+    /// A declaration type that adds the previous year's stays and the hospital stays of the previous
+    /// and current year to the base data.
     /// </summary>
     [Serializable]
     public class ACC_AS_PS : BaseDichiarazione, IValidatableObject
@@ -16,6 +17,8 @@ namespace DichiarazioniOfflineWPF.Model
         /// Initialised inline, so SoggiorniAnnoPrecedente is non-null unless assigned null.
         /// </summary>
         private Soggiorni _SoggiorniAnnoPrecedente = new Soggiorni();
+        private RicoveriACCASPS _DatiRicoveroAnnoPrecedente = new RicoveriACCASPS();
+        private RicoveriACCASPSAnnoInCorso _DatiRicoveroAnnoInCorso = new RicoveriACCASPSAnnoInCorso();
         #endregion
 
         #region Properties
@@ -27,6 +30,26 @@ namespace DichiarazioniOfflineWPF.Model
             {
                 _SoggiorniAnnoPrecedente = value;
                 NotifyPropertyChanged("SoggiorniAnnoPrecedente");
+            }
+        }
+
+        public RicoveriACCASPS DatiRicoveroAnnoPrecedente
+        {
+            get { return _DatiRicoveroAnnoPrecedente; }
+            set
+            {
+                _DatiRicoveroAnnoPrecedente = value;
+                NotifyPropertyChanged("DatiRicoveroAnnoPrecedente");
+            }
+        }
+
+        public RicoveriACCASPSAnnoInCorso DatiRicoveroAnnoInCorso
+        {
+            get { return _DatiRicoveroAnnoInCorso; }
+            set
+            {
+                _DatiRicoveroAnnoInCorso = value;
+                NotifyPropertyChanged("DatiRicoveroAnnoInCorso");
             }
         }
         #endregion

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 
-namespace DichiarazioniOfflineWPF2017.Model
+namespace DichiarazioniOfflineWPF.Model
 {
 /// <summary>
 /// Summary description for AnagraficaFornitore

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 
-namespace DichiarazioniOfflineWPF2017.Model
+namespace DichiarazioniOfflineWPF.Model
 {
     /// <summary>
     /// Summary description for BaseAttivitaLavorativa

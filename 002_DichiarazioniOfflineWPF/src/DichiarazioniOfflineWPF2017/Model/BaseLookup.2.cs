@@ -1,14 +1,13 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 
-namespace DichiarazioniOfflineWPF2017.Model
+namespace DichiarazioniOfflineWPF.Model
 {
 	#region BaseLookup
 	/// <summary>
 	/// Classe base del modello
 	/// </summary>
-	[Serializable()]
-	public class BaseLookup : GenericModel
+	public partial class BaseLookup : BaseModel
 	{
 
 	}

@@ -1,13 +1,13 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 
-namespace DichiarazioniOfflineWPF2017.Model
+namespace DichiarazioniOfflineWPF.Model
 {
     /// <summary>
     /// Summary description for BaseLookup
     /// </summary>
     [Serializable]
-    public class BaseLookup : BaseModel
+    public partial class BaseLookup : BaseModel
     {
         public BaseLookup()
         {

@@ -1,13 +1,12 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 
-namespace DichiarazioniOfflineWPF2017.Model
+namespace DichiarazioniOfflineWPF.Model
 {
     /// <summary>
     /// Inherited class of Model base. Contains the commons for all classes
     /// </summary>
-    [Serializable()]
-    public abstract class BaseModel : GenericModel
+    public abstract partial class BaseModel : GenericModel
     {
 
     }

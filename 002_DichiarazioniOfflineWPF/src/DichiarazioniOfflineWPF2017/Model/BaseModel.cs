@@ -5,18 +5,14 @@ using System.Net;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 
-namespace DichiarazioniOfflineWPF2017.Model
+namespace DichiarazioniOfflineWPF.Model
 {
 /// <summary>
-/// The event is not serialized, so a deserialized instance starts with no PropertyChanged
-/// subscribers.
+/// Id, IdBaseObjectModel and the state flags shared by every model; change notification comes
+/// from BaseNotification through GenericModel.
 /// </summary>
 [Serializable]
-public class BaseModel : INotifyPropertyChanged {
-[field: NonSerialized]
-public event PropertyChangedEventHandler PropertyChanged;
-
-private bool _ThrowOnInvalidPropertyName;
+public partial class BaseModel {
 
 private String _DebugString = string.Empty;
 private bool _IsDeleted = false;
@@ -85,57 +81,6 @@ public void ClearState() {
 	_IsNew = false;
 }
 
-///<summary>
-///Restitusce o imposta se lanciare o meno un'eccezione, quando <see cref="VerifyPropertyName"/> 
-/// non riesce a trovare la proprietà fornita come parametro.
-///</summary>
-///<returns></returns>
-protected virtual bool ThrowOnInvalidPropertyName {
-	// Nothing shown calls the setter, so this stays false unless a subclass overrides it.
-	// VerifyPropertyName then reports through Debug.Fail instead of throwing.
-	get { return _ThrowOnInvalidPropertyName; }
-	private set { _ThrowOnInvalidPropertyName = value; }
-}
-
-///<summary>
-///Metodo che può essere usato da chiamanti UI per verificare che una proprietà esista su questo oggetto.
-///Questo concetto è particolarmente utile per validare l'esistenza delle proprietà usate nella "property binding pattern" 
-///(il pattern WPF).
-///Il metodo rimane sempre pubblico e non è "#if DEBUG" wrappato per consentirne l'uso anche in scenari non di debug.
-///</summary>
-public void VerifyPropertyName(string propertyName) {
-	// verifica se la proprietà passata come argomento esiste su questo oggetto
-	if (TypeDescriptor.GetProperties(this)[propertyName] == null) {
-		string msg = "Invalid property name: " + propertyName;
-
-		if (ThrowOnInvalidPropertyName)
-			throw new Exception(msg);
-		else
-			Debug.Fail(msg);
-	}
-}
-
-/// <summary>
-/// Raises the event without checking the name against this object's properties, unlike
-/// OnPropertyChanged.
-/// </summary>
-protected void NotifyPropertyChanged(string info) {
-    if (PropertyChanged != null) {
-        PropertyChanged(this, new PropertyChangedEventArgs(info));
-    }
-}
-
-protected virtual void OnPropertyChanged(String propertyName) {
-	VerifyPropertyName(propertyName);
-
-	// Copies the handler to a local so an unsubscribe between the check and the call cannot leave
-	// it null.
-	PropertyChangedEventHandler handler = PropertyChanged;
-	if (handler != null) {
-		PropertyChangedEventArgs e = new PropertyChangedEventArgs(propertyName);
-		handler.Invoke(this, e);
-	}
-}
 
 /// <summary>
 /// Valida il certificato del server.

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 
-namespace DichiarazioniOfflineWPF2017.Model
+namespace DichiarazioniOfflineWPF.Model
 {
     /// <summary>
     /// Every model type derives from this; NotifyPropertyChanged comes from BaseNotification.

@@ -1,4 +1,4 @@
-namespace DichiarazioniOfflineWPF2017.Model
+namespace DichiarazioniOfflineWPF.Model
 {
     /// <summary>
     /// Code lists used by the declaration forms. Several are stored as plain ints on the models,
