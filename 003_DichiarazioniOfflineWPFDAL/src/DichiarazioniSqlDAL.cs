@@ -605,7 +605,8 @@ namespace DichiarazioniOfflineWPF.DAL
 
         /// <summary>
         /// The base declaration is written first because its identity links every child row. Stays
-        /// are saved under AnnoEmissione - 1, inside SoggiorniACC_AS_PSInsert.
+        /// are saved under AnnoEmissione - 1, inside SoggiorniACC_AS_PSInsert. Hospital stays are
+        /// saved only for AS types 2 and 4, the types whose stays DeleteRicoveriAS removes.
         /// </summary>
         public bool ACC_AS_PS_Insert(ACC_AS_PS item)
         {
@@ -616,6 +617,8 @@ namespace DichiarazioniOfflineWPF.DAL
             {
                 idDich = this.BaseDichiarazioneInsert(item);
                 this.SoggiorniACC_AS_PSInsert(item, item.Stringa.AnnoEmissione, idDich);
+                if (item.Stringa.IdTipoAS == 2 || item.Stringa.IdTipoAS == 4)
+                    this.RicoveriACC_AS_PS_Insert(item, idDich);
                 DynamicParameters p = new DynamicParameters(new {IdDichiarazione = idDich, FlagNoDichResidDich = item.FlagNoDichResidDichiarante});
                 ret = this.Connection.Execute(this.GetCommand("cmdACC_AS_PS_Insert"), p) > 0;
 
@@ -738,15 +741,117 @@ namespace DichiarazioniOfflineWPF.DAL
             }
         }
 
+        /// <summary>
+        /// The previous year's flags and stays are read from the row of Anno - 1, the current
+        /// year's from the row of Anno. Without a row the defaults stay.
+        /// </summary>
         private void RicoveriAC_ACC_AS_PS_Get(ACC_AS_PS ret, int Anno)
         {
             try
             {
+                RicoveriACCASPS prec = SqlMapper.Query<RicoveriACCASPS>(this.Connection, this.GetCommand("cmdRicoveriACC_AS_PS_Get"),
+                    new { Id = ret.Id, Anno = Anno - 1 }).FirstOrDefault();
+                if (prec != null)
+                {
+                    ret.DatiRicoveroAnnoPrecedente = prec;
+                    this.PeriodiRicoveroAS_PS_Get(prec, prec.Id);
+                }
+                RicoveriACCASPSAnnoInCorso corr = SqlMapper.Query<RicoveriACCASPSAnnoInCorso>(this.Connection, this.GetCommand("cmdRicoveriACC_AS_PS_Get"),
+                    new { Id = ret.Id, Anno = Anno }).FirstOrDefault();
+                if (corr != null)
+                {
+                    ret.DatiRicoveroAnnoInCorso = corr;
+                    this.PeriodiRicoveroAS_PS_Get(corr, corr.Id);
+                }
             }
             catch (Exception)
             {
                 throw;
             }
+        }
+
+        /// <summary>
+        /// Each stay goes back where its TipologiaRicoveroASPS says it was: the lists for the
+        /// past stays, the two single stays of the current year for the present ones.
+        /// </summary>
+        private void PeriodiRicoveroAS_PS_Get(RicoveriACCASPS ricoveri, int IdRicovero)
+        {
+            foreach (RicoveroACCASPS item in SqlMapper.Query<RicoveroACCASPS>(this.Connection, this.GetCommand("cmdPeriodiRicoveriACC_AS_PS_Get"), new { IdRicovero = IdRicovero }))
+            {
+                switch (item.TipologiaRicoveroASPS)
+                {
+                    case Model.ModelEnum.TIPOLOGIA_RICOVERO_ACC_AS_PS.StatoRicoveratoCaricoSSN:
+                        ricoveri.DatiRicoveriCaricoSSN.Add(item);
+                        break;
+                    case Model.ModelEnum.TIPOLOGIA_RICOVERO_ACC_AS_PS.StatoRicoveratoCaricoProprio:
+                        ricoveri.DatiRicoveriCaricoProprio.Add(item);
+                        break;
+                    case Model.ModelEnum.TIPOLOGIA_RICOVERO_ACC_AS_PS.AttualmenteRicoveratoCaricoSSN:
+                        ((RicoveriACCASPSAnnoInCorso)ricoveri).DatiRicoveroCorrenteCaricoSSN = item;
+                        break;
+                    case Model.ModelEnum.TIPOLOGIA_RICOVERO_ACC_AS_PS.AttualmenteRicoveratoCaricoProprio:
+                        ((RicoveriACCASPSAnnoInCorso)ricoveri).DatiRicoveroCorrenteCaricoProprio = item;
+                        break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// One RicoveriACC_AS_PS row a year, previous (AnnoEmissione - 1) and current
+        /// (AnnoEmissione), with every stay of its lists and, for the current year, its two single
+        /// stays. The current year's flags are read through RicoveriACCASPSAnnoInCorso, whose own
+        /// flags hide the base ones.
+        /// </summary>
+        private void RicoveriACC_AS_PS_Insert(ACC_AS_PS item, int IdDichiarazione)
+        {
+            try
+            {
+                RicoveriACCASPS prec = item.DatiRicoveroAnnoPrecedente;
+                RicoveriACCASPSAnnoInCorso corr = item.DatiRicoveroAnnoInCorso;
+                int idPrec = this.RicoveroAS_PS_Insert(new
+                {
+                    IdDichiarazione = IdDichiarazione,
+                    Anno = item.Stringa.AnnoEmissione - 1,
+                    HasNotRicovero = prec.HasNotRicovero,
+                    HasConsenso = prec.HasConsenso,
+                    HasRicoveroCaricoProprio = prec.HasRicoveroCaricoProprio,
+                    HasRicoveroCaricoSSN = prec.HasRicoveroCaricoSSN,
+                    HasRicoveroCorrenteCaricoProrprio = false,
+                    HasRicoveroCorrenteCaricoSSN = false
+                });
+                foreach (RicoveroACCASPS r in prec.DatiRicoveriCaricoProprio.Concat(prec.DatiRicoveriCaricoSSN))
+                    this.PeriodoRicoveroAS_PS_Insert(r, idPrec, IdDichiarazione);
+
+                int idCorr = this.RicoveroAS_PS_Insert(new
+                {
+                    IdDichiarazione = IdDichiarazione,
+                    Anno = item.Stringa.AnnoEmissione,
+                    HasNotRicovero = corr.HasNotRicovero,
+                    HasConsenso = corr.HasConsenso,
+                    HasRicoveroCaricoProprio = corr.HasRicoveroCaricoProprio,
+                    HasRicoveroCaricoSSN = corr.HasRicoveroCaricoSSN,
+                    HasRicoveroCorrenteCaricoProrprio = corr.HasRicoveroCorrenteCaricoProrprio,
+                    HasRicoveroCorrenteCaricoSSN = corr.HasRicoveroCorrenteCaricoSSN
+                });
+                foreach (RicoveroACCASPS r in corr.DatiRicoveriCaricoProprio.Concat(corr.DatiRicoveriCaricoSSN)
+                                                .Concat(new[] { corr.DatiRicoveroCorrenteCaricoProprio, corr.DatiRicoveroCorrenteCaricoSSN }))
+                    this.PeriodoRicoveroAS_PS_Insert(r, idCorr, IdDichiarazione);
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        /// <summary>
+        /// Returns -1 when the insert affects no rows.
+        /// </summary>
+        private int RicoveroAS_PS_Insert(object parametri)
+        {
+            int ret = -1;
+            if (this.Connection.Execute(this.GetCommand("cmdRicoveriACC_AS_PS_Insert"), parametri) > 0)
+                ret = this.GetIdentity();
+            return ret;
         }
 
         private bool PeriodoRicoveroAS_PS_Insert(RicoveroACCASPS item, int IdRicovero, int IdDichiarazione)
@@ -807,8 +912,8 @@ namespace DichiarazioniOfflineWPF.DAL
         {
             try
             {
-                // Only the previous year's work activity is loaded; the current-year activity is
-                // not read back.
+                // The previous year's work activity is read from the rows of AnnoCorrente - 1, the
+                // current year's from those of AnnoCorrente, each with its periods.
                 ret.AttivitaLavPrecedente =
                     SqlMapper.Query<AttivitaLavorativaAnnoPrecedente>(this.Connection, this.GetCommand("cmdAttivitaLavorativeGet"),
                                         new { Id = ret.Id, Anno = AnnoCorrente - 1 }).FirstOrDefault<AttivitaLavorativaAnnoPrecedente>();
@@ -822,6 +927,13 @@ namespace DichiarazioniOfflineWPF.DAL
                         ret.AttivitaLavPrecedente.PeriodiAttivitaLavorativa =
                             new ObservableCollection<PeriodoAttivitaLavorativaPrecedente>(l.ToList<PeriodoAttivitaLavorativaPrecedente>());
                 }
+                ret.AttivitaLavCorrente =
+                    SqlMapper.Query<AttivitaLavorativaAnnoCorrente>(this.Connection, this.GetCommand("cmdAttivitaLavorativeGet"),
+                                        new { Id = ret.Id, Anno = AnnoCorrente }).FirstOrDefault<AttivitaLavorativaAnnoCorrente>();
+                if (ret.AttivitaLavCorrente != null)
+                    ret.AttivitaLavCorrente.PeriodiAttivitaLavorativa = new ObservableCollection<PeriodoAttivitaLavorativaCorrente>(
+                        SqlMapper.Query<PeriodoAttivitaLavorativaCorrente>(this.Connection, this.GetCommand("cmdPeriodiAttivitaLavorativaGet"),
+                          new { IdAttivitaLavorativa = ret.AttivitaLavCorrente.Id }));
                 }
             catch (Exception ex)
             {
