@@ -422,10 +422,10 @@ namespace DichiarazioniOfflineWPF.Model
             {
                // This is visible unless the declaration is a reminder (IsSollecito), or the death
                // date falls in the year before AnnoEmissione. For example, with AnnoEmissione 2021
-               // and a death in 2020, it is hidden. Stringa must be non-null when this is read.
+               // and a death in 2020, it is hidden. Without a Stringa yet it is visible.
                bool flag = true;
-               if(Stringa.IsSollecito) flag = false; 
-               if(DataDecesso!=null && DataDecesso.Value.Year==Stringa.AnnoEmissione-1) flag=false;
+               if(Stringa != null && Stringa.IsSollecito) flag = false; 
+               if(Stringa != null && DataDecesso!=null && DataDecesso.Value.Year==Stringa.AnnoEmissione-1) flag=false;
                return flag;
             }
             // The stored value is never read back, because the getter always computes the result.
@@ -512,7 +512,8 @@ namespace DichiarazioniOfflineWPF.Model
         public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
         {
             // Each property check uses a new context on this instance, so attribute errors carry
-            // the member name. Nested objects are validated with their own attributes, but a
+            // the member name. Nested objects are validated on a context of their own, with their
+            // own attributes, but a
             // TryValidateObject call without validateAllProperties=true checks only their Required
             // attributes.
             var results = new List<ValidationResult>();
@@ -524,13 +525,13 @@ namespace DichiarazioniOfflineWPF.Model
             Validator.TryValidateProperty(DataTrasmissione, new ValidationContext(this, null, null) { MemberName = "DataTrasmissione", DisplayName = "Data Trasmissione" }, results);
 
             // Anagrafica
-            Validator.TryValidateObject(Anagrafica, new ValidationContext(this, null, null) { MemberName = "Anagrafica" }, results);
+            Validator.TryValidateObject(Anagrafica, new ValidationContext(Anagrafica, null, null) { MemberName = "Anagrafica" }, results);
             
             // Acquisitore
-            Validator.TryValidateObject(Acquisitore, new ValidationContext(this, null, null) { MemberName = "Acquisitore" }, results);
+            Validator.TryValidateObject(Acquisitore, new ValidationContext(Acquisitore, null, null) { MemberName = "Acquisitore" }, results);
             
             // Presentatore/Intermediario
-            Validator.TryValidateObject(Presentatore, new ValidationContext(this, null, null) { MemberName = "Presentatore" }, results);
+            Validator.TryValidateObject(Presentatore, new ValidationContext(Presentatore, null, null) { MemberName = "Presentatore" }, results);
             
             return results;
 

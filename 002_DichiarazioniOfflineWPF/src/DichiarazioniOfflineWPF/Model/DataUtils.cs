@@ -333,15 +333,15 @@ namespace DichiarazioniOfflineWPF.Model
             try
             {
                 // Destination properties are matched by name ignoring case, and may be non-public.
-                // Only simple types are copied. A destination property without a setter, or with a
-                // mismatched type, makes SetValue throw.
+                // Only simple types are copied. A destination property without a setter is skipped;
+                // one with a mismatched type makes SetValue throw.
                 for (int i = 0; i < source.GetType().GetProperties().Length; i++)
                 {
                     PropertyInfo propInfoSource = source.GetType().GetProperties()[i];
                     PropertyInfo propInfoDestination = destination.GetType().GetProperty(
                             propInfoSource.Name,
                             BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase);
-                    if (propInfoSource != null && propInfoDestination != null)
+                    if (propInfoSource != null && propInfoDestination != null && propInfoDestination.CanWrite)
                     {
                         object oValue = propInfoSource.GetValue(source, null);
                         object oValueDest = propInfoDestination.GetValue(destination, null);
@@ -480,6 +480,9 @@ namespace DichiarazioniOfflineWPF.Model
                     PropertyInfo[] properties = sourceToClone.GetType().GetProperties();
                     foreach (PropertyInfo prop in properties)
                     {
+                        // A computed property without a setter has nothing to copy.
+                        if (!prop.CanWrite)
+                            continue;
                         object value = prop.GetValue(sourceToClone, null);
                         // Properties without a public getter make GetGetMethod return null and
                         // throw here.
@@ -550,6 +553,9 @@ namespace DichiarazioniOfflineWPF.Model
                         PropertyInfo destProp = ret.GetType().GetProperty(prop.Name);
                         if (destProp == null)
                             throw new Exception("Proprietà (" + prop.Name + ") trovata su " + typeof(S).FullName + " ma non su " + typeof(T).FullName);
+                        // A computed property without a setter has nothing to copy.
+                        if (!destProp.CanWrite)
+                            continue;
                         object value = prop.GetValue(sourceToClone, null);
                         if (IsSimpleType(prop.PropertyType))
                         {

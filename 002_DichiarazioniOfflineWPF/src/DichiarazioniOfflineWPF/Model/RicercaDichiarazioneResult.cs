@@ -373,7 +373,7 @@ namespace DichiarazioniOfflineWPF.Model
 
         public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
         {
-            return null;
+            return new List<ValidationResult>();
         }
     }
 

@@ -157,9 +157,8 @@ namespace DichiarazioniOfflineWPF.Model
         [SecurityCritical]
         public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
         {
-            // It returns null instead of an empty list; a caller that enumerates the result has to
-            // check for null first.
-            return null;
+            // No rules of its own: an empty result.
+            return new List<ValidationResult>();
         }
     }
 }

@@ -326,7 +326,7 @@ namespace DichiarazioniOfflineWPF.Model
 
         public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
         {
-            return null;
+            return new List<ValidationResult>();
         }
 
     }
@@ -473,7 +473,7 @@ namespace DichiarazioniOfflineWPF.Model
 
         public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
         {
-            return null;
+            return new List<ValidationResult>();
         }
     }
 
@@ -517,7 +517,7 @@ namespace DichiarazioniOfflineWPF.Model
 
         public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
         {
-            return null;
+            return new List<ValidationResult>();
         }
     }
 }

@@ -79,7 +79,7 @@ namespace DichiarazioniOfflineWPF.Model
 
         [DisplayName("Stringa")]
         [Required(ErrorMessage = "{0} obbligatorio")]
-        [RegularExpression("^[A-Z0-9]{22}|[A-Z0-9]{32}")]
+        [RegularExpression("^([A-Z0-9]{22}|[A-Z0-9]{32})$")]
         public string StringaValue { get { return _StringaValue; } set { if (value != _StringaValue) { _StringaValue = value; NotifyPropertyChanged("StringaValue"); } } }
 
 

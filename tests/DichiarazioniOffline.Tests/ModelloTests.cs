@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using DichiarazioniOfflineWPF.Model;
+using Xunit;
+
+namespace DichiarazioniOffline.Tests
+{
+    public class ModelloTests
+    {
+        private static List<ValidationResult> Valida(object item)
+        {
+            var results = new List<ValidationResult>();
+            Validator.TryValidateObject(item, new ValidationContext(item), results, true);
+            return results;
+        }
+
+        private static ICLAV Completa()
+        {
+            var d = Dati.Dichiarazione<ICLAV>(2, "RSSMRA70A01H501S5221000000012H00", "RSSMRA70A01H501S", "ROSSI", "MARIO");
+            d.FlagPresRappLeg = true;
+            d.Anagrafica.RappresentanteLegale.CodiceFiscale = "VRDGPP80H20F839P";
+            d.Anagrafica.RappresentanteLegale.Cognome = "VERDI";
+            d.Anagrafica.RappresentanteLegale.Nome = "GIUSEPPE";
+            return d;
+        }
+
+        [Fact]
+        public void Dichiarazione_CompletaValidaECodiceFiscaleErrato()
+        {
+            var d = Completa();
+            Assert.Empty(Valida(d));
+
+            d.Anagrafica.Titolare.CodiceFiscale = "RSSMRA70A01";
+            Assert.Contains(Valida(d), r => r.MemberNames.Contains("CodiceFiscale"));
+        }
+
+        [Fact]
+        public void PeriodoESoggiorniSenzaRegoleValidano()
+        {
+            Assert.Empty(Valida(new Periodo { Dal = new DateTime(2024, 1, 1), Al = new DateTime(2024, 2, 1) }));
+            Assert.Empty(Valida(new Soggiorni()));
+            Assert.Empty(Valida(new Ricovero()));
+        }
+
+        [Fact]
+        public void Stringa_22o32Caratteri()
+        {
+            Assert.Empty(Valida(new Stringa { StringaValue = "RSSMRA70A01H501S5221000000012H00" }));
+            Assert.Empty(Valida(new Stringa { StringaValue = "RSSMRA70A01H501S522100" }));
+            Assert.NotEmpty(Valida(new Stringa { StringaValue = "RSSMRA70A01H501S5221000000012H" }));
+        }
+
+        [Fact]
+        public void CloneBaseObject_GetChanges_CopyList()
+        {
+            var d = Completa();
+            var copia = (ICLAV)DataUtils.CompareUtils.CloneBaseObject(d, true);
+            Assert.NotSame(d.Anagrafica.Titolare, copia.Anagrafica.Titolare);
+            Assert.Equal("RSSMRA70A01H501S", copia.Anagrafica.Titolare.CodiceFiscale);
+            Assert.Equal(d.Stringa.StringaValue, copia.Stringa.StringaValue);
+            Assert.True(copia.FlagPresRappLeg);
+
+            copia.Anagrafica.Titolare.Cognome = "ROSSINI";
+            var modifiche = (ICLAV)DataUtils.CompareUtils.GetChanges(copia, d, true);
+            Assert.True(modifiche.IsModified);
+            Assert.True(modifiche.Anagrafica.Titolare.IsModified);
+            Assert.Null(modifiche.Contatto);
+
+            var copie = new List<ICLAV>();
+            DataUtils.CopyList(new List<ICLAV> { d }, copie);
+            Assert.Equal(d.DataPresentazione, copie.Single().DataPresentazione);
+            Assert.True(copie.Single().FlagPresRappLeg);
+        }
+    }
+}
