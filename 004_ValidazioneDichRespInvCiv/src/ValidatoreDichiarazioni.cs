@@ -33,7 +33,7 @@ namespace ValidazioneDichRespInvCiv
         private Utility.StatoValidazione statoValidazione = Utility.StatoValidazione.Valido;
 
         private string appInfoErrore;
-        private string chiaveDichiarazione;
+        private string chiaveDichiarazione = string.Empty;
         private string erroreValidazione;
         private string pacchettoFullName;
         private string pathInput;

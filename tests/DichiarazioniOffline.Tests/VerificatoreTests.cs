@@ -11,5 +11,22 @@ namespace DichiarazioniOffline.Tests
             Assert.True(Verificatore.CodiceFiscaleValido("RSSMRA70A01H501S"));
             Assert.False(Verificatore.CodiceFiscaleValido("RSSMRA70A01H501T"));
         }
+
+        [Fact]
+        public void CodiceFiscaleCongruo_ConCognomeNomeEData()
+        {
+            string codice = "";
+            Assert.True(Verificatore.CodiceFiscaleCongruo("BNCNNA50E50F205Y", "BIANCHI", "ANNA", "19500510", "T", ref codice));
+            Assert.False(Verificatore.CodiceFiscaleCongruo("BNCNNA50E50F205Y", "BIANCHI", "ANNA", "19500511", "T", ref codice));
+            Assert.False(Verificatore.CodiceFiscaleCongruo("BNCNNA50E50F205Y", "ROSSI", "ANNA", "19500510", "T", ref codice));
+        }
+
+        [Fact]
+        public void StringaValida_LetteraDiControllo()
+        {
+            Assert.True(Verificatore.StringaValida("RSSMRA70A01H501S5120100000002O00"));
+            Assert.False(Verificatore.StringaValida("RSSMRA70A01H501S5120100000002P00"));
+            Assert.False(Verificatore.StringaValida("RSSMRA70A01H501S5120100000002O"));
+        }
     }
 }
