@@ -132,6 +132,7 @@ namespace DichiarazioniOffline.Tests
             d.SoggiorniAnnoPrecedente.SoggiorniEstero.Add(estero);
             d.DatiRicoveroAnnoPrecedente.HasRicoveroCaricoSSN = true;
             d.DatiRicoveroAnnoPrecedente.DatiRicoveriCaricoSSN.Add(new RicoveroACCASPS(ModelEnum.TIPOLOGIA_RICOVERO_ACC_AS_PS.StatoRicoveratoCaricoSSN) { Istituto = "RSA SERENA", DataInizio = new DateTime(2024, 9, 1), DataFine = new DateTime(2024, 9, 30), Provincia = "NA" });
+            d.DatiRicoveroAnnoInCorso.HasRicoveroCaricoSSN = true;
             d.DatiRicoveroAnnoInCorso.HasRicoveroCorrenteCaricoProrprio = true;
             d.DatiRicoveroAnnoInCorso.DatiRicoveroCorrenteCaricoProprio.Istituto = "CASA DI CURA";
             d.DatiRicoveroAnnoInCorso.DatiRicoveroCorrenteCaricoProprio.Importo = 850m;
@@ -145,6 +146,7 @@ namespace DichiarazioniOffline.Tests
             Assert.True(letta.DatiRicoveroAnnoPrecedente.HasRicoveroCaricoSSN);
             Assert.False(letta.DatiRicoveroAnnoPrecedente.HasNotRicovero);
             Assert.Equal("RSA SERENA", letta.DatiRicoveroAnnoPrecedente.DatiRicoveriCaricoSSN.Single().Istituto);
+            Assert.True(letta.DatiRicoveroAnnoInCorso.HasRicoveroCaricoSSN);
             Assert.True(letta.DatiRicoveroAnnoInCorso.HasRicoveroCorrenteCaricoProrprio);
             Assert.Equal(850m, letta.DatiRicoveroAnnoInCorso.DatiRicoveroCorrenteCaricoProprio.Importo);
 

@@ -37,6 +37,16 @@ namespace DichiarazioniOffline.Tests
         }
 
         [Fact]
+        public void Modelli_NotificanoUnaVoltaPerModifica()
+        {
+            var titolare = new Titolare();
+            var nomi = new List<string>();
+            ((System.ComponentModel.INotifyPropertyChanged)titolare).PropertyChanged += (s, e) => nomi.Add(e.PropertyName);
+            titolare.Cognome = "ROSSI";
+            Assert.Equal(new[] { "Cognome" }, nomi);
+        }
+
+        [Fact]
         public void PeriodoESoggiorniSenzaRegoleValidano()
         {
             Assert.Empty(Valida(new Periodo { Dal = new DateTime(2024, 1, 1), Al = new DateTime(2024, 2, 1) }));
