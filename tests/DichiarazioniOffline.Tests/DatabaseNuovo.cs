@@ -1,6 +1,5 @@
-using System;
 using System.Configuration;
-using System.Data.Common;
+using System.Data.SqlServerCe;
 using System.IO;
 
 namespace DichiarazioniOffline.Tests
@@ -13,9 +12,8 @@ namespace DichiarazioniOffline.Tests
     {
         protected DatabaseNuovo()
         {
-            DbConnectionStringBuilder sb = new DbConnectionStringBuilder();
-            sb.ConnectionString = ConfigurationManager.ConnectionStrings["DichiarazioniEntitiesSDF"].ConnectionString;
-            File.Delete(sb["Data Source"].ToString());
+            using (SqlCeConnection c = new SqlCeConnection(ConfigurationManager.ConnectionStrings["DichiarazioniEntitiesSDF"].ConnectionString))
+                File.Delete(c.DataSource);
         }
     }
 }
