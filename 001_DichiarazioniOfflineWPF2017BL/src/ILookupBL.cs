@@ -4,10 +4,8 @@ using DichiarazioniOfflineWPF.Model;
 namespace DichiarazioniOfflineWPF2017.BL
 {
     /// <summary>
-    /// Lookups of provinces, municipalities and generic code tables. Every call reads through a
-    /// fresh DAL connection.
-    /// Business-layer contract for reference data; callers depend on this interface so the data
-    /// source behind it can be swapped.
+    /// Business-layer contract for reference data: provinces, municipalities and generic code
+    /// tables. Every call reads through a fresh DAL connection.
     /// </summary>
     public interface ILookupBL
     {

@@ -23,7 +23,7 @@ namespace DichiarazioniOfflineWPF.DAL
     }
 
     /// <summary>
-    /// Owns Connection and disposes it; derived classes must assign it before any query runs.
+    /// Owns Connection and disposes it; DALManager assigns it before any query runs.
     /// </summary>
     public class BaseSqlServerCeDAL<T> : IDisposable
     {

@@ -563,8 +563,9 @@ namespace DichiarazioniOfflineWPF.DAL
             #endregion
         #region ACC_AS_PS
         /// <summary>
-        /// Residence and work records are read for the year before AnnoCorrente, matching the year
-        /// before the issue year used on insert.
+        /// Residence records and the previous year's hospital stays are read for the year before
+        /// AnnoCorrente, matching the year before the issue year used on insert; the current
+        /// year's hospital stays are read at AnnoCorrente.
         /// </summary>
         public ACC_AS_PS ACC_AS_PS_Get(int IdDichiarazione, int AnnoCorrente)
         {
@@ -799,43 +800,16 @@ namespace DichiarazioniOfflineWPF.DAL
         /// <summary>
         /// One RicoveriACC_AS_PS row a year, previous (AnnoEmissione - 1) and current
         /// (AnnoEmissione), with every stay of its lists and, for the current year, its two single
-        /// stays. The current year's flags are read through RicoveriACCASPSAnnoInCorso, whose own
-        /// flags hide the base ones.
+        /// stays.
         /// </summary>
         private void RicoveriACC_AS_PS_Insert(ACC_AS_PS item, int IdDichiarazione)
         {
             try
             {
-                RicoveriACCASPS prec = item.DatiRicoveroAnnoPrecedente;
-                RicoveriACCASPSAnnoInCorso corr = item.DatiRicoveroAnnoInCorso;
-                int idPrec = this.RicoveroAS_PS_Insert(new
-                {
-                    IdDichiarazione = IdDichiarazione,
-                    Anno = item.Stringa.AnnoEmissione - 1,
-                    HasNotRicovero = prec.HasNotRicovero,
-                    HasConsenso = prec.HasConsenso,
-                    HasRicoveroCaricoProprio = prec.HasRicoveroCaricoProprio,
-                    HasRicoveroCaricoSSN = prec.HasRicoveroCaricoSSN,
-                    HasRicoveroCorrenteCaricoProrprio = false,
-                    HasRicoveroCorrenteCaricoSSN = false
-                });
-                foreach (RicoveroACCASPS r in prec.DatiRicoveriCaricoProprio.Concat(prec.DatiRicoveriCaricoSSN))
-                    this.PeriodoRicoveroAS_PS_Insert(r, idPrec, IdDichiarazione);
-
-                int idCorr = this.RicoveroAS_PS_Insert(new
-                {
-                    IdDichiarazione = IdDichiarazione,
-                    Anno = item.Stringa.AnnoEmissione,
-                    HasNotRicovero = corr.HasNotRicovero,
-                    HasConsenso = corr.HasConsenso,
-                    HasRicoveroCaricoProprio = corr.HasRicoveroCaricoProprio,
-                    HasRicoveroCaricoSSN = corr.HasRicoveroCaricoSSN,
-                    HasRicoveroCorrenteCaricoProrprio = corr.HasRicoveroCorrenteCaricoProrprio,
-                    HasRicoveroCorrenteCaricoSSN = corr.HasRicoveroCorrenteCaricoSSN
-                });
-                foreach (RicoveroACCASPS r in corr.DatiRicoveriCaricoProprio.Concat(corr.DatiRicoveriCaricoSSN)
-                                                .Concat(new[] { corr.DatiRicoveroCorrenteCaricoProprio, corr.DatiRicoveroCorrenteCaricoSSN }))
-                    this.PeriodoRicoveroAS_PS_Insert(r, idCorr, IdDichiarazione);
+                this.RicoveroAS_PS_Insert(item.DatiRicoveroAnnoPrecedente, IdDichiarazione, item.Stringa.AnnoEmissione - 1);
+                int idCorr = this.RicoveroAS_PS_Insert(item.DatiRicoveroAnnoInCorso, IdDichiarazione, item.Stringa.AnnoEmissione);
+                this.PeriodoRicoveroAS_PS_Insert(item.DatiRicoveroAnnoInCorso.DatiRicoveroCorrenteCaricoProprio, idCorr, IdDichiarazione);
+                this.PeriodoRicoveroAS_PS_Insert(item.DatiRicoveroAnnoInCorso.DatiRicoveroCorrenteCaricoSSN, idCorr, IdDichiarazione);
             }
             catch (Exception ex)
             {
@@ -844,13 +818,39 @@ namespace DichiarazioniOfflineWPF.DAL
         }
 
         /// <summary>
-        /// Returns -1 when the insert affects no rows.
+        /// Returns -1 when the insert affects no rows. The current year's flags are read through
+        /// RicoveriACCASPSAnnoInCorso, whose own flags hide the base ones.
         /// </summary>
-        private int RicoveroAS_PS_Insert(object parametri)
+        private int RicoveroAS_PS_Insert(RicoveriACCASPS item, int iddichiarazione, int anno)
         {
             int ret = -1;
-            if (this.Connection.Execute(this.GetCommand("cmdRicoveriACC_AS_PS_Insert"), parametri) > 0)
-                ret = this.GetIdentity();
+            try
+            {
+                RicoveriACCASPSAnnoInCorso corr = item as RicoveriACCASPSAnnoInCorso;
+                DynamicParameters p = new DynamicParameters(new
+                {
+                    IdDichiarazione = iddichiarazione,
+                    Anno = anno,
+                    HasNotRicovero = corr != null ? corr.HasNotRicovero : item.HasNotRicovero,
+                    HasConsenso = item.HasConsenso,
+                    HasRicoveroCaricoProprio = corr != null ? corr.HasRicoveroCaricoProprio : item.HasRicoveroCaricoProprio,
+                    HasRicoveroCaricoSSN = corr != null ? corr.HasRicoveroCaricoSSN : item.HasRicoveroCaricoSSN,
+                    HasRicoveroCorrenteCaricoProrprio = corr != null && corr.HasRicoveroCorrenteCaricoProrprio,
+                    HasRicoveroCorrenteCaricoSSN = corr != null && corr.HasRicoveroCorrenteCaricoSSN
+                });
+
+                if (Connection.Execute(this.GetCommand("cmdRicoveriACC_AS_PS_Insert"), p) > 0)
+                    ret = this.GetIdentity();
+
+                foreach (RicoveroACCASPS r in item.DatiRicoveriCaricoProprio)
+                    this.PeriodoRicoveroAS_PS_Insert(r, ret, iddichiarazione);
+                foreach (RicoveroACCASPS r in item.DatiRicoveriCaricoSSN)
+                    this.PeriodoRicoveroAS_PS_Insert(r, ret, iddichiarazione);
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
             return ret;
         }
 

@@ -8,8 +8,7 @@ namespace DichiarazioniOfflineWPF.DAL
 {
     /// <summary>
     /// Lookup reads over the inherited Connection; each method maps rows with Dapper using a SQL
-    /// text fetched by key from the configuration, so a changed key or column set there changes
-    /// results without any code change.
+    /// text fetched by key from Sql/Commands.xml, embedded in this assembly.
     /// </summary>
     public class LookupSqlDAL<T> : BaseSqlServerCeDAL<T>, ILookupDAL
     {

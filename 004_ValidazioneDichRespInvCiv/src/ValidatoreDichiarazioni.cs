@@ -28,7 +28,7 @@ namespace ValidazioneDichRespInvCiv
 
         /// <summary>
         /// The validation event handler raises this during reading. Every entry point resets it
-        /// before a new file, except ValidaXMLStream.
+        /// before a new file or string.
         /// </summary>
         private Utility.StatoValidazione statoValidazione = Utility.StatoValidazione.Valido;
 
@@ -142,7 +142,6 @@ namespace ValidazioneDichRespInvCiv
             // picked up too.
             var files = Directory.GetFiles(pathInput).Where(f => Path.GetExtension(f).Trim().ToLower() == ".xml").ToArray();
 
-            chiaveDichiarazione = string.Empty;
             string responseFileNameOld = pathInput + @"Controllo\Esito\";
             string destinationPath = pathInput + @"Controllo\Elab\";
             string destinationPathError = pathInput + @"Controllo\ElabConErrori\";
@@ -156,8 +155,9 @@ namespace ValidazioneDichRespInvCiv
                 responseMessage = string.Empty;
                 int annoCampagna = 0;
                 // Reset for each file, because the event handler only ever raises the state and
-                // adds notices to the current list.
+                // adds notices to the current list under the current key.
                 statoValidazione = Utility.StatoValidazione.Valido;
+                chiaveDichiarazione = string.Empty;
                 Utility.NomePacchettoInElaborazione = Path.GetFileNameWithoutExtension(item);
                 Utility.ListaNotificheValidazione = new Hashtable();
                 responseFileName = responseFileNameOld + Path.GetFileNameWithoutExtension(item) + ".txt";
@@ -303,9 +303,8 @@ namespace ValidazioneDichRespInvCiv
                             File.Delete(item);
                             break;
 
-                        // In this case the file is neither moved nor deleted and no package is
-                        // built. It stays in the input folder and is picked up again on the next
-                        // run.
+                        // As with blocking errors alone, no package is built and the file goes to
+                        // ElabConErrori.
                         case Utility.StatoValidazione.ErroriBloccantiENonBloccanti:
 
                             responseMessage += "Sono stati riscontrati Errori Bloccanti e Warning:" + Environment.NewLine + Environment.NewLine;
@@ -341,6 +340,9 @@ namespace ValidazioneDichRespInvCiv
                                 }
                             }
 
+                            File.Copy(item, destinationPathError + Path.GetFileName(item), true);
+                            // cancellare file iniziale
+                            File.Delete(item);
                             break;
                     }
 
@@ -500,167 +502,127 @@ namespace ValidazioneDichRespInvCiv
 
                 this.reader.Close();
 
-                // Unlike Valida, the semantic result always replaces whatever state the schema
-                // pass produced.
-                this.statoValidazione = validaSemantico.Valida();
-
+                // As in Valida, semantic checks run only when the schema pass left the state
+                // Valido. Otherwise the schema result decides the outcome.
                 if (this.statoValidazione == Utility.StatoValidazione.Valido)
+                    this.statoValidazione = validaSemantico.Valida();
+
+                switch (this.statoValidazione)
                 {
-                    // Only the Valido state reaches this switch.
-                    switch (this.statoValidazione)
-                    {
-                        case Utility.StatoValidazione.Valido:
-                            generaPacchetto(fullFileName, annoCampagna);
+                    case Utility.StatoValidazione.Valido:
+                        generaPacchetto(fullFileName, annoCampagna);
 
-                            responseMessage += "00 | Esito Corretto" + Environment.NewLine + "Nessun Errore e Nessun Warning" + Environment.NewLine
-                                + Environment.NewLine + "Il file è stato salvato correttamente nel percorso: " + Path.GetFullPath(this.pacchettoFullName)
-                                + Environment.NewLine + Environment.NewLine;
-                            File.Copy(fullFileName, destinationPath + Path.GetFileName(fullFileName), true);
-                            break;
+                        responseMessage += "00 | Esito Corretto" + Environment.NewLine + "Nessun Errore e Nessun Warning" + Environment.NewLine
+                            + Environment.NewLine + "Il file è stato salvato correttamente nel percorso: " + Path.GetFullPath(this.pacchettoFullName)
+                            + Environment.NewLine + Environment.NewLine;
+                        File.Copy(fullFileName, destinationPath + Path.GetFileName(fullFileName), true);
+                        break;
 
-                        case Utility.StatoValidazione.ErroriBloccanti:
-                            responseMessage += "Sono stati riscontrati Errori Bloccanti:" + Environment.NewLine + Environment.NewLine;
+                    case Utility.StatoValidazione.ErroriBloccanti:
+                        responseMessage += "Sono stati riscontrati Errori Bloccanti:" + Environment.NewLine + Environment.NewLine;
 
-                            foreach (string chiave in Utility.ListaNotificheValidazione.Keys)
+                        foreach (string chiave in Utility.ListaNotificheValidazione.Keys)
+                        {
+                            var nomeFoglioExcel = chiave;
+
+                            responseMessage += nomeFoglioExcel;
+
+                            if (nomeFoglioExcel != string.Empty)
                             {
-                                var nomeFoglioExcel = chiave;
-
-                                responseMessage += nomeFoglioExcel;
-
-                                if (nomeFoglioExcel != string.Empty)
-                                {
-                                    foreach (var messaggio in ((List<string>)Utility.ListaNotificheValidazione[chiave]).ToList())
-                                    {
-                                        var notificaErrore = messaggio;
-
-                                        responseMessage += Environment.NewLine + "   " + notificaErrore + Environment.NewLine;
-                                    }
-                                }
-                                else
-                                {
-                                    foreach (var messaggio in ((List<string>)Utility.ListaNotificheValidazione[chiave]).ToList())
-                                    {
-                                        var notificaErrore = messaggio;
-
-                                        if (responseMessage.Trim().Length > 0)
-                                            responseMessage += Environment.NewLine + notificaErrore;
-                                        else
-                                            responseMessage = notificaErrore;
-                                    }
-                                }
-                            }
-
-                            erroreValidazione = "SONO STATI RISCONTRATI ERRORI BLOCCANTI";
-
-                            File.Copy(fullFileName, destinationPathError + Path.GetFileName(fullFileName), true);
-                            break;
-
-                        case Utility.StatoValidazione.ErroriNonBloccanti:
-
-                            var warning = string.Empty;
-
-                            foreach (string chiave in Utility.ListaNotificheValidazione.Keys)
-                            {
-                                var nomeFoglioExcel = chiave;
-
-                                warning += nomeFoglioExcel;
-
                                 foreach (var messaggio in ((List<string>)Utility.ListaNotificheValidazione[chiave]).ToList())
                                 {
                                     var notificaErrore = messaggio;
 
-                                    warning += Environment.NewLine + "   " + notificaErrore + Environment.NewLine;
+                                    responseMessage += Environment.NewLine + "   " + notificaErrore + Environment.NewLine;
                                 }
                             }
-
-                            generaPacchetto(fullFileName, annoCampagna);
-
-                            responseMessage += "00 | Esito Corretto" + Environment.NewLine + "Nessun Errore Bloccante" + Environment.NewLine
-                                + Environment.NewLine + "Il file è stato salvato correttamente nel percorso: " + Path.GetFullPath(this.pacchettoFullName)
-                                + Environment.NewLine + Environment.NewLine + "Di seguito vengono riportati i Warning riscontrati:" + Environment.NewLine + Environment.NewLine + warning;
-
-                            erroreValidazione = "SONO STATI RISCONTRATI WARNINGS - NON BLOCCANTI";
-                            File.Copy(fullFileName, destinationPath + Path.GetFileName(fullFileName), true);
-                            break;
-
-                        case Utility.StatoValidazione.ErroriBloccantiENonBloccanti:
-
-                            responseMessage += "Sono stati riscontrati Errori Bloccanti e Warning:" + Environment.NewLine + Environment.NewLine;
-
-                            foreach (string chiave in Utility.ListaNotificheValidazione.Keys)
+                            else
                             {
-                                var nomeFoglioExcel = chiave;
-
-                                responseMessage += nomeFoglioExcel;
-
-                                if (nomeFoglioExcel != string.Empty)
+                                foreach (var messaggio in ((List<string>)Utility.ListaNotificheValidazione[chiave]).ToList())
                                 {
-                                    foreach (var messaggio in ((List<string>)Utility.ListaNotificheValidazione[chiave]).ToList())
-                                    {
-                                        var notificaErrore = messaggio;
+                                    var notificaErrore = messaggio;
 
-                                        responseMessage += Environment.NewLine + "   " + notificaErrore + Environment.NewLine;
-                                    }
-                                }
-                                else
-                                {
-                                    foreach (var messaggio in ((List<string>)Utility.ListaNotificheValidazione[chiave]).ToList())
-                                    {
-                                        var notificaErrore = messaggio;
-
-                                        if (responseMessage.Trim().Length > 0)
-                                            responseMessage += Environment.NewLine + notificaErrore;
-                                        else
-                                            responseMessage = notificaErrore;
-                                    }
+                                    if (responseMessage.Trim().Length > 0)
+                                        responseMessage += Environment.NewLine + notificaErrore;
+                                    else
+                                        responseMessage = notificaErrore;
                                 }
                             }
+                        }
 
-                            erroreValidazione = "SONO STATI RISCONTRATI ERRORI BLOCCANTI E WARNINGS";
+                        erroreValidazione = "SONO STATI RISCONTRATI ERRORI BLOCCANTI";
 
-                            break;
-                    }
-                }
-                else
-                {
-                    generaPacchetto(fullFileName, annoCampagna);
+                        File.Copy(fullFileName, destinationPathError + Path.GetFileName(fullFileName), true);
+                        break;
 
-                    responseMessage += "Sono stati riscontrati Warning:" + Environment.NewLine;
+                    case Utility.StatoValidazione.ErroriNonBloccanti:
 
-                    foreach (string chiave in Utility.ListaNotificheValidazione.Keys)
-                    {
-                        var nomeFoglioExcel = chiave;
+                        var warning = string.Empty;
 
-                        responseMessage += Environment.NewLine + Environment.NewLine + "  " + nomeFoglioExcel;
-
-                        if (nomeFoglioExcel != string.Empty)
+                        foreach (string chiave in Utility.ListaNotificheValidazione.Keys)
                         {
+                            var nomeFoglioExcel = chiave;
+
+                            warning += nomeFoglioExcel;
+
                             foreach (var messaggio in ((List<string>)Utility.ListaNotificheValidazione[chiave]).ToList())
                             {
                                 var notificaErrore = messaggio;
 
-                                responseMessage += Environment.NewLine + "   " + notificaErrore;
+                                warning += Environment.NewLine + "   " + notificaErrore + Environment.NewLine;
                             }
                         }
-                        else
+
+                        generaPacchetto(fullFileName, annoCampagna);
+
+                        responseMessage += "00 | Esito Corretto" + Environment.NewLine + "Nessun Errore Bloccante" + Environment.NewLine
+                            + Environment.NewLine + "Il file è stato salvato correttamente nel percorso: " + Path.GetFullPath(this.pacchettoFullName)
+                            + Environment.NewLine + Environment.NewLine + "Di seguito vengono riportati i Warning riscontrati:" + Environment.NewLine + Environment.NewLine + warning;
+
+                        erroreValidazione = "SONO STATI RISCONTRATI WARNINGS - NON BLOCCANTI";
+                        File.Copy(fullFileName, destinationPath + Path.GetFileName(fullFileName), true);
+                        break;
+
+                    case Utility.StatoValidazione.ErroriBloccantiENonBloccanti:
+
+                        responseMessage += "Sono stati riscontrati Errori Bloccanti e Warning:" + Environment.NewLine + Environment.NewLine;
+
+                        foreach (string chiave in Utility.ListaNotificheValidazione.Keys)
                         {
-                            foreach (var messaggio in ((List<string>)Utility.ListaNotificheValidazione[chiave]).ToList())
-                            {
-                                var notificaErrore = messaggio;
+                            var nomeFoglioExcel = chiave;
 
-                                if (responseMessage.Trim().Length > 0)
-                                    responseMessage += Environment.NewLine + notificaErrore;
-                                else
-                                    responseMessage = notificaErrore;
+                            responseMessage += nomeFoglioExcel;
+
+                            if (nomeFoglioExcel != string.Empty)
+                            {
+                                foreach (var messaggio in ((List<string>)Utility.ListaNotificheValidazione[chiave]).ToList())
+                                {
+                                    var notificaErrore = messaggio;
+
+                                    responseMessage += Environment.NewLine + "   " + notificaErrore + Environment.NewLine;
+                                }
+                            }
+                            else
+                            {
+                                foreach (var messaggio in ((List<string>)Utility.ListaNotificheValidazione[chiave]).ToList())
+                                {
+                                    var notificaErrore = messaggio;
+
+                                    if (responseMessage.Trim().Length > 0)
+                                        responseMessage += Environment.NewLine + notificaErrore;
+                                    else
+                                        responseMessage = notificaErrore;
+                                }
                             }
                         }
-                    }
 
-                    erroreValidazione = "SONO STATI RISCONTRATI WARNINGS";
+                        erroreValidazione = "SONO STATI RISCONTRATI ERRORI BLOCCANTI E WARNINGS";
+
+                        File.Copy(fullFileName, destinationPathError + Path.GetFileName(fullFileName), true);
+                        break;
                 }
 
-                // The input file is removed in both branches. It was copied to Elab or
-                // ElabConErrori only in the Valido case above.
+                // The input file is removed once it was copied to Elab or ElabConErrori above.
                 File.Delete(fullFileName);
 
                 var responseWriter = new StreamWriter(responseFileName);
@@ -785,15 +747,15 @@ namespace ValidazioneDichRespInvCiv
         }
 
         /// <summary>
-        /// Schema-checks an XML string without writing any files. The result depends on
-        /// statoValidazione, which this method never resets, so a blocking state from an earlier
-        /// file carries over into this result.
+        /// Schema-checks an XML string without writing any files. Each call starts from the
+        /// Valido state.
         /// </summary>
         public bool ValidaXMLStream(string xml)
         {
             try
             {
                 erroreValidazione = string.Empty;
+                statoValidazione = Utility.StatoValidazione.Valido;
                 // ASCII encoding turns every non-ASCII character into '?', so accented text is
                 // validated in that altered form.
                 var asc = new ASCIIEncoding();

@@ -1531,6 +1531,10 @@ namespace ValidazioneDichRespInvCiv
                 }
                 // The final status is rebuilt from the two flags, which are instance fields never
                 // reset; a second Valida call on the same object keeps the errors of the first.
+                // The Utility checks record their errors through the state alone, so a blocking
+                // state counts as well.
+                if (statoValidazione == Utility.StatoValidazione.ErroriBloccanti)
+                    flagPresenzaErroriBloccanti = true;
                 if (flagPresenzaErroriBloccanti == true && flagPresenzaErroriNonBloccanti == false)
                     statoValidazione = Utility.StatoValidazione.ErroriBloccanti;
                 else if (flagPresenzaErroriBloccanti == true && flagPresenzaErroriNonBloccanti == true)

@@ -659,9 +659,8 @@ namespace ValidazioneDichRespInvCiv
 
             // The check character sits at position 29.
             startPos = 29;
-            // retVal is replaced by the check-character result, so the return value reflects only
-            // VerificaControCodiceAfter2015.
-            retVal = VerificaControCodiceAfter2015(startPos, stringa);
+            // The check character must be right as well as every check above.
+            retVal = retVal && VerificaControCodiceAfter2015(startPos, stringa);
             return retVal;
         }
 

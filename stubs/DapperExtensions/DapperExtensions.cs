@@ -1,6 +1,6 @@
-// Replacement for DapperExtensions (not served by the package registries here): only
-// Delete<T>(entity), which the data access calls, mapped as DapperExtensions maps a class by
-// default: the table is named as the class and keyed on its Id property.
+// Stand-in for DapperExtensions: only Delete<T>(entity), which the data access calls, mapped as
+// DapperExtensions maps a class by default: the table is named as the class and keyed on its Id
+// property.
 using System.Data;
 
 namespace DapperExtensions

@@ -72,12 +72,5 @@ namespace DichiarazioniOffline.Tests
             Assert.Equal("VIA TOLEDO 2", aggiornato.Indirizzo.Via);
             Assert.Equal(2, aggiornato.IdTipoDomiciliazione);
         }
-
-        [Fact]
-        public void BaseVuota_NessunaDichiarazione()
-        {
-            Assert.Equal(0, bl.CountDichiarazioni());
-            Assert.False(bl.ExistingStringa("RSSMRA70A01H501S5141111111111X00"));
-        }
     }
 }

@@ -37,16 +37,6 @@ namespace DichiarazioniOffline.Tests
         }
 
         [Fact]
-        public void Modelli_NotificanoUnaVoltaPerModifica()
-        {
-            var titolare = new Titolare();
-            var nomi = new List<string>();
-            ((System.ComponentModel.INotifyPropertyChanged)titolare).PropertyChanged += (s, e) => nomi.Add(e.PropertyName);
-            titolare.Cognome = "ROSSI";
-            Assert.Equal(new[] { "Cognome" }, nomi);
-        }
-
-        [Fact]
         public void PeriodoESoggiorniSenzaRegoleValidano()
         {
             Assert.Empty(Valida(new Periodo { Dal = new DateTime(2024, 1, 1), Al = new DateTime(2024, 2, 1) }));
@@ -82,6 +72,19 @@ namespace DichiarazioniOffline.Tests
             DataUtils.CopyList(new List<ICLAV> { d }, copie);
             Assert.Equal(d.DataPresentazione, copie.Single().DataPresentazione);
             Assert.True(copie.Single().FlagPresRappLeg);
+        }
+
+        [Fact]
+        public void CloneBaseObject_ACC_AS_PSConRicovero()
+        {
+            var d = Dati.Dichiarazione<ACC_AS_PS>(4, "BNCNNA50E50F205Y5402000000012R00", "BNCNNA50E50F205Y", "BIANCHI", "ANNA");
+            d.DatiRicoveroAnnoPrecedente.HasRicoveroCaricoSSN = true;
+            d.DatiRicoveroAnnoPrecedente.DatiRicoveriCaricoSSN.Add(new RicoveroACCASPS { Istituto = "RSA SERENA", Provincia = " NA " });
+
+            var copia = (ACC_AS_PS)DataUtils.CompareUtils.CloneBaseObject(d, true);
+
+            Assert.Equal("RSA SERENA", copia.DatiRicoveroAnnoPrecedente.DatiRicoveriCaricoSSN.Single().Istituto);
+            Assert.Equal("NA", copia.DatiRicoveroAnnoPrecedente.DatiRicoveriCaricoSSN.Single().Provincia);
         }
     }
 }

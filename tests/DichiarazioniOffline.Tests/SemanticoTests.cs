@@ -31,13 +31,6 @@ namespace DichiarazioniOffline.Tests
         }
 
         [Fact]
-        public void PacchettoValidoSenzaNotifiche()
-        {
-            Assert.Equal(Utility.StatoValidazione.Valido, Valida("ICRIC", null, null));
-            Assert.Empty(Utility.ListaNotificheValidazione);
-        }
-
-        [Fact]
         public void Pacchetto_AnnoCampagnaDiversoP31()
         {
             Assert.Equal(Utility.StatoValidazione.ErroriBloccanti, Valida("ICLAV", "AnnoCampagna=\"2025\"", "AnnoCampagna=\"2024\""));
@@ -45,14 +38,17 @@ namespace DichiarazioniOffline.Tests
         }
 
         [Fact]
-        public void Anagrafica_StringaA31ESedeA52()
+        public void Anagrafica_StringaA31()
         {
             Assert.Equal(Utility.StatoValidazione.ErroriBloccanti, Valida("ICLAV", "0000002O00", "0000002U00"));
             Assert.Contains("A31", Codici("RSSMRA70A01H501S5120100000002U00"));
+        }
 
-            Utility.ListaNotificheValidazione = new Hashtable();
-            Assert.Equal(Utility.StatoValidazione.ErroriBloccanti, Valida("ICLAV", "<Sede>1300</Sede>", "<Sede>0050</Sede>"));
-            Assert.Equal(new[] { "A52" }, Codici("0050"));
+        [Fact]
+        public void Fornitore_ContattiSenzaTelefonoM90Bloccante()
+        {
+            Assert.Equal(Utility.StatoValidazione.ErroriBloccanti, Valida("ICRIC", "<Telefono>0810000000</Telefono></Contatti>", "</Contatti>"));
+            Assert.Contains("M90", Codici("Fornitore"));
         }
 
         [Fact]

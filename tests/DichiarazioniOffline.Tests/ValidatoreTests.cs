@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using ValidazioneDichRespInvCiv;
 using Xunit;
 
@@ -28,6 +29,16 @@ namespace DichiarazioniOffline.Tests
         {
             string xml = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Pacchetti", modello + ".xml"));
             return da == null ? xml : xml.Replace(da, a);
+        }
+
+        /// <summary>
+        /// An ICLAV whose presenter's codice fiscale doesn't match the name (warning A51) and
+        /// with two overlapping periods (blocking M33).
+        /// </summary>
+        private static string BloccoEWarning()
+        {
+            return Pacchetto("ICLAV", "<NomeSoggPresentazione>MARIO", "<NomeSoggPresentazione>LUIGI")
+                .Replace("</Periodi_ICLAV>", "</Periodi_ICLAV><Periodi_ICLAV><DataInizio_ICLAV>20240301</DataInizio_ICLAV><DataFine_ICLAV>20240801</DataFine_ICLAV></Periodi_ICLAV>");
         }
 
         private string Scrivi(string nome, string xml)
@@ -95,6 +106,31 @@ namespace DichiarazioniOffline.Tests
         }
 
         [Fact]
+        public void Valida_ErroriBloccantiEWarningInElabConErrori()
+        {
+            Scrivi("bloccoewarning", BloccoEWarning());
+
+            new ValidatoreDichiarazioni(cartella).Valida();
+
+            Assert.Contains("M33", Esito("bloccoewarning"));
+            Assert.True(In("ElabConErrori", "bloccoewarning"));
+            Assert.False(File.Exists(Path.Combine(cartella, "bloccoewarning.xml")));
+        }
+
+        [Fact]
+        public void Valida_ErroreInTestaNonSottoLaStringaDelFilePrecedente()
+        {
+            Scrivi("iclav", Pacchetto("ICLAV", "AnnoCampagna=\"2025\"", "AnnoCampagna=\"20250\""));
+            Scrivi("icric", Pacchetto("ICRIC", "AnnoCampagna=\"2025\"", "AnnoCampagna=\"20250\""));
+
+            new ValidatoreDichiarazioni(cartella).Valida();
+
+            Assert.Contains("AnnoCampagna", Esito("iclav"));
+            Assert.DoesNotContain("VRDLCU15C15F839M5112100000002R00", Esito("iclav"));
+            Assert.DoesNotContain("RSSMRA70A01H501S5120100000002O00", Esito("icric"));
+        }
+
+        [Fact]
         public void PassoSchema_PatternBloccanteWarningEAltroErrore()
         {
             Scrivi("pattern", Pacchetto("ICLAV", "<Sede>1300</Sede>", "<Sede>13A0</Sede>"));
@@ -123,6 +159,25 @@ namespace DichiarazioniOffline.Tests
         }
 
         [Fact]
+        public void ValidaSingoloFile_ErroriBloccantiInElabConErrori()
+        {
+            string sede = Scrivi("sede", Pacchetto("ICLAV", "<Sede>1300</Sede>", "<Sede>33X0</Sede>"));
+            string periodi = Scrivi("periodi", Regex.Replace(Pacchetto("ICLAV"), "<Periodi_ICLAV>.*</Periodi_ICLAV>", ""));
+            string bloccoEWarning = Scrivi("bloccoewarning", BloccoEWarning());
+
+            Assert.Equal("ErroriBloccanti", new ValidatoreDichiarazioni(cartella).ValidaSingoloFile(sede));
+            Assert.Equal("ErroriBloccanti", new ValidatoreDichiarazioni(cartella).ValidaSingoloFile(periodi));
+            Assert.Equal("ErroriBloccantiENonBloccanti", new ValidatoreDichiarazioni(cartella).ValidaSingoloFile(bloccoEWarning));
+
+            Assert.Contains("M65", Esito("periodi"));
+            foreach (string nome in new[] { "sede", "periodi", "bloccoewarning" })
+            {
+                Assert.True(In("ElabConErrori", nome), nome);
+                Assert.False(File.Exists(Path.Combine(cartella, "Controllo", "Trasm", nome + Utility.ESTENSIONE_FILE_ANNO_CORRENTE)), nome);
+            }
+        }
+
+        [Fact]
         public void GestioneEsitiControlloFileXml_ConGliErroriDelChiamante()
         {
             string file = Scrivi("errato", Pacchetto("ICLAV"));
@@ -145,8 +200,9 @@ namespace DichiarazioniOffline.Tests
         [Fact]
         public void ValidaXMLStream_ValidoENonConforme()
         {
-            Assert.True(new ValidatoreDichiarazioni().ValidaXMLStream(Pacchetto("ICLAV")));
-            Assert.False(new ValidatoreDichiarazioni().ValidaXMLStream(Pacchetto("ICLAV", "<Sede>1300</Sede>", "<Sede>13A0</Sede>")));
+            var validatore = new ValidatoreDichiarazioni();
+            Assert.False(validatore.ValidaXMLStream(Pacchetto("ICLAV", "<Sede>1300</Sede>", "<Sede>13A0</Sede>")));
+            Assert.True(validatore.ValidaXMLStream(Pacchetto("ICRIC")));
         }
     }
 }

@@ -27,6 +27,10 @@ namespace DichiarazioniOffline.Tests
             Assert.True(Verificatore.StringaValida("RSSMRA70A01H501S5120100000002O00"));
             Assert.False(Verificatore.StringaValida("RSSMRA70A01H501S5120100000002P00"));
             Assert.False(Verificatore.StringaValida("RSSMRA70A01H501S5120100000002O"));
+
+            // Check letters right, but the year is 2024 or the codice fiscale is wrong.
+            Assert.False(Verificatore.StringaValida("RSSMRA70A01H501S4120100000002X00"));
+            Assert.False(Verificatore.StringaValida("RSSMRA70A01H501T5120100000002E00"));
         }
     }
 }

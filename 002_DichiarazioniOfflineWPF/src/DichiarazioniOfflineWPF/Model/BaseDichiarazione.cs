@@ -513,9 +513,8 @@ namespace DichiarazioniOfflineWPF.Model
         {
             // Each property check uses a new context on this instance, so attribute errors carry
             // the member name. Nested objects are validated on a context of their own, with their
-            // own attributes, but a
-            // TryValidateObject call without validateAllProperties=true checks only their Required
-            // attributes.
+            // own attributes, but a TryValidateObject call without validateAllProperties=true
+            // checks only their Required attributes.
             var results = new List<ValidationResult>();
 
             // Data Presentazione

@@ -200,8 +200,8 @@ namespace DichiarazioniOfflineWPF.Model
         }
 
         /// <summary>
-        /// The value is trimmed before storing, so " RM " is kept as "RM". A null value throws
-        /// here, since Trim is called on it.
+        /// The value is trimmed before storing, so " RM " is kept as "RM". A null value is kept
+        /// as null.
         /// </summary>
         public string Provincia
         {
@@ -211,7 +211,7 @@ namespace DichiarazioniOfflineWPF.Model
             }
             set
             {
-                _Provincia = value.Trim();
+                _Provincia = value == null ? null : value.Trim();
                 NotifyPropertyChanged("Provincia");
             }
         }
