@@ -53,13 +53,17 @@ namespace DichiarazioniOfflineWPF.DAL
 
             try
             {
-                // The delete is not undone if the insert that follows fails, so a failed insert
-                // can leave the table empty.
-                SqlMapper.Execute(this.Connection, this.GetCommand("cmdAcquisitoreDelete"));
-                var ris = SqlMapper.Execute(this.Connection, this.GetCommand("cmdAcquisitoreInsert"),
-                                new {CodiceFiscale=item.CodiceFiscale,Nome=item.Nome,Cognome=item.Cognome,DataNascita=item.DataNascita });
-                if (ris > 0)
-                    ret = true;
+                // Delete and insert run in one transaction, so a failed insert leaves the
+                // earlier acquirer in place.
+                using (var transazione = this.Connection.BeginTransaction())
+                {
+                    SqlMapper.Execute(this.Connection, this.GetCommand("cmdAcquisitoreDelete"), null, transazione);
+                    var ris = SqlMapper.Execute(this.Connection, this.GetCommand("cmdAcquisitoreInsert"),
+                                    new {CodiceFiscale=item.CodiceFiscale,Nome=item.Nome,Cognome=item.Cognome,DataNascita=item.DataNascita }, transazione);
+                    if (ris > 0)
+                        ret = true;
+                    transazione.Commit();
+                }
             }
             catch (System.InvalidOperationException)
             {
@@ -1272,12 +1276,9 @@ namespace DichiarazioniOfflineWPF.DAL
                 if (item.IdTipoCambioIstituto == 1) //se cambiamento istituto = SI
                     idIst = IstitutoInsert(item.Istituto);
 
-                // The threshold is compared with the model value, which is still unshifted here.
-                // BaseDichiarazioneInsert has already run RapppresentanteLegaleInsert on this same
-                // object, though, and that call lowers IdInQualitaDi in place whenever a legal
-                // representative is saved. Changing the order of these calls changes which items
-                // get a decree.
-                if (item.Anagrafica.RappresentanteLegale.IdInQualitaDi > 2)
+                // The threshold is compared with the model value: a foster parent, guardian,
+                // support administrator or curator (4 to 7) gets a decree.
+                if (item.Anagrafica.RappresentanteLegale.IdInQualitaDi > 3)
                 {
                     DynamicParameters p =
                         new DynamicParameters(new
@@ -1611,16 +1612,20 @@ namespace DichiarazioniOfflineWPF.DAL
         {
             try
             {
+                // The same split as AnagraficaFornitoreGet: the address from Via, its state,
+                // province and municipality from Provincia, the contact from Telefono.
                 var res =
-                    SqlMapper.Query<AnagraficaFornitore, Indirizzo, Contatto, AnagraficaFornitore>(this.Connection,
-                        this.GetCommand("cmdAnagraficaFornitoreGet"), (forn, ind, cont) =>
+                    SqlMapper.Query<AnagraficaFornitore, Indirizzo, StatoPVComune, Contatto, AnagraficaFornitore>(this.Connection,
+                        this.GetCommand("cmdAnagraficaFornitoreGet"), (forn, ind, statopvcomune, cont) =>
                                         {
                                             if (ind != null)
                                                 forn.Indirizzo = ind;
+                                            if (ind != null && statopvcomune != null)
+                                                ind.StatoPVComune = statopvcomune;
                                             if (cont != null)
                                                 forn.Contatto = cont;
                                             return forn;
-                                        }, null, null, false, "Provincia, Telefono").FirstOrDefault();
+                                        }, null, null, false, "Via, Provincia, Telefono").FirstOrDefault();
                 if (res != null)
                 {
                     if (dichiarazione.AnagraficaFornitore == null)
@@ -1809,9 +1814,10 @@ namespace DichiarazioniOfflineWPF.DAL
                 // IdInQualitaDi is stored one lower than the value the model carries whenever it
                 // exceeds 1: a model value of 5 is written as 4, while 0 and 1 pass through
                 // unchanged. BaseDichiarazioneGet adds the 1 back on read, so the two adjustments
-                // must always change together.
-                if (item.IdInQualitaDi > 1)
-                    item.IdInQualitaDi = item.IdInQualitaDi - 1;
+                // must always change together. The model keeps its own value.
+                int idInQualitaDi = item.IdInQualitaDi;
+                if (idInQualitaDi > 1)
+                    idInQualitaDi = idInQualitaDi - 1;
                 DynamicParameters p =
                     new DynamicParameters(new
                     {
@@ -1825,7 +1831,7 @@ namespace DichiarazioniOfflineWPF.DAL
                         Nascita_Provincia = item.StatoPVComuneNascita.Provincia,
                         Nascita_Comune = item.StatoPVComuneNascita.Comune,
                         Nascita_Estero = item.StatoPVComuneNascita.CittaEstero,
-                        IdInQualitaDi = item.IdInQualitaDi,
+                        IdInQualitaDi = idInQualitaDi,
                         FlagPresDatiResidenza = item.FlagPresDatiResidenza,
                         Res_Stato = item.IndirizzoResidenza.StatoPVComune.CodiceStato,
                         Res_Provincia = item.IndirizzoResidenza.StatoPVComune.Provincia,
@@ -1973,7 +1979,10 @@ namespace DichiarazioniOfflineWPF.DAL
 
             try
             {
-                // RicoveroAnnoPrecedente must be loaded; when it is null, this line throws.
+                // A declaration saved with the certificate delivered has no hospital stay, and
+                // loads with RicoveroAnnoPrecedente null: there is nothing to delete then.
+                if (Dichiarazione.RicoveroAnnoPrecedente == null)
+                    return;
                 SqlMapper.Execute(Connection, this.GetCommand("cmdRicoveriPeriodiDelete"),
                     new DynamicParameters(new { IdRicovero = Dichiarazione.RicoveroAnnoPrecedente.Id }));
                 SqlMapper.Execute(Connection, this.GetCommand("cmdRicoveroDelete"),

@@ -25,8 +25,8 @@ namespace ValidazioneDichRespInvCiv
         }
 
         /// <summary>
-        /// Only end elements and attributes are handled; any other node type gives null. Items from
-        /// the element or attribute come before those from its type.
+        /// Only elements, end elements and attributes are handled; any other node type gives null.
+        /// Items from the element or attribute come before those from its type.
         /// </summary>
         public static XmlSchemaObjectCollection GetAnnotations(XmlReader reader)
         {
@@ -34,6 +34,7 @@ namespace ValidazioneDichRespInvCiv
 
             switch (reader.NodeType)
             {
+                case XmlNodeType.Element:
                 case XmlNodeType.EndElement:
                     // Elements with no schema declaration, such as unvalidated ones, return null
                     // here.
@@ -64,8 +65,8 @@ namespace ValidazioneDichRespInvCiv
 
         public static object GetTypedData(XmlReader reader, object data, System.Type dataType)
         {
-            if (reader.SchemaInfo.SchemaType == null) return null;
-            // Datatype is null for complex types, so this throws on elements of complex type.
+            // Complex types have no Datatype, so they give null as in GetClrType.
+            if (reader.SchemaInfo.SchemaType == null || reader.SchemaInfo.SchemaType.Datatype == null) return null;
             return reader.SchemaInfo.SchemaType.Datatype.ChangeType(data, dataType);
         }
 

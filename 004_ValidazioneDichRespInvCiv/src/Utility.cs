@@ -1196,7 +1196,7 @@ namespace ValidazioneDichRespInvCiv
                 {
                     if (bUno == true || bDue == true || bTre == true || bPrimo == true)
                     {
-                        bErrore = false;
+                        bErrore = true;
                     }
                 }
                 else
@@ -1238,7 +1238,7 @@ namespace ValidazioneDichRespInvCiv
                     if (new string[] { "A", "F", "C" }.Contains(tipoSoggetto, StringComparer.OrdinalIgnoreCase))
                     {
                         //controllo Campo: DsTipoSoggLegittimato
-                        if (tipoSoggetto == "A")
+                        if (tipoSoggetto.ToUpper() == "A")
                         {
                             if (anagrafica.Element("DsTipoSoggLegittimato") == null ||
                                 string.IsNullOrEmpty(anagrafica.Element("DsTipoSoggLegittimato").Value))
@@ -1315,7 +1315,7 @@ namespace ValidazioneDichRespInvCiv
                 }
 
                 //controllo codice fiscale: se questo non è una persona fisica allora il dato è errato in quanto il legittimato deve essere per forza una persona fisica
-                if (!Verificatore.CodiceFiscaleValido(anagrafica.Element("DatiAnagrafici_RL").Element("CF_rientrato").Value))
+                if (anagrafica.Element("DatiAnagrafici_RL") != null && !Verificatore.CodiceFiscaleValido(anagrafica.Element("DatiAnagrafici_RL").Element("CF_rientrato").Value))
                 {
                     AggiungiErrore(chiave_dichiarazione, A58_ERR_LEGITTIMATO_PERS_GIURIDICA, Utility.SEPARATORE_ERRORI, Utility.INDICE_ERRORE);
                     stato_validazione = Utility.StatoValidazione.ErroriBloccanti;

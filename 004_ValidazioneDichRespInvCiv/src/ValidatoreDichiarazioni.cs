@@ -217,8 +217,8 @@ namespace ValidazioneDichRespInvCiv
                     {
                         case Utility.StatoValidazione.Valido:
                             // Must run before the message is built, because it sets
-                            // pacchettoFullName. If packaging fails, that field still points to
-                            // the expected package path.
+                            // pacchettoFullName. If packaging fails it throws, so no success is
+                            // reported and the file stays in the input folder.
                             generaPacchetto(item, annoCampagna);
 
                             responseMessage += "00 | Esito Corretto" + Environment.NewLine + "Nessun Errore e Nessun Warning" + Environment.NewLine
@@ -346,8 +346,7 @@ namespace ValidazioneDichRespInvCiv
                             break;
                     }
 
-                    // Overwrites the empty report created above, and any packaging error text that
-                    // generaPacchetto wrote into it.
+                    // Overwrites the empty report created above.
                     var responseWriter = new StreamWriter(responseFileName);
                     using (responseWriter)
                     {
@@ -370,6 +369,8 @@ namespace ValidazioneDichRespInvCiv
 
                     Utility.AggiungiErrore("XML-File", "X30" + " | " + responseMessage, '£', 0);
 
+                    // The reader still holds the file open, so it is closed before the file moves.
+                    this.reader.Close();
                     // spostare file iniziale
                     File.Copy(item, destinationPathError + Path.GetFileName(item), true);
                     // cancellare file iniziale
@@ -416,9 +417,10 @@ namespace ValidazioneDichRespInvCiv
                 finally
                 {
                     // reader is assigned in every path that reaches this block except a throw from
-                    // XmlReader.Create itself, where the reader from the previous file is closed
-                    // again.
-                    this.reader.Close();
+                    // XmlReader.Create itself, where the reader from the previous file, if any, is
+                    // closed again.
+                    if (this.reader != null)
+                        this.reader.Close();
                 }
             }
         }
@@ -695,7 +697,9 @@ namespace ValidazioneDichRespInvCiv
             }
             finally
             {
-                this.reader.Close();
+                // No reader yet when XmlReader.Create itself threw for the first file.
+                if (this.reader != null)
+                    this.reader.Close();
             }
 
             return System.Convert.ToString(statoValidazione);
@@ -756,9 +760,8 @@ namespace ValidazioneDichRespInvCiv
             {
                 erroreValidazione = string.Empty;
                 statoValidazione = Utility.StatoValidazione.Valido;
-                // ASCII encoding turns every non-ASCII character into '?', so accented text is
-                // validated in that altered form.
-                var asc = new ASCIIEncoding();
+                // The text goes through UTF-8 and back, so accented characters are kept.
+                var asc = new UTF8Encoding();
                 var encodeByte = asc.GetBytes(xml);
                 xml = Encoding.UTF8.GetString(encodeByte);
 
@@ -788,7 +791,8 @@ namespace ValidazioneDichRespInvCiv
         /// <summary>
         /// Compresses the file to a temporary .cmp in Trasm, then wraps it with the encrypted
         /// header and the tail into the final package named after the input file. On failure the
-        /// exception text replaces the report contents.
+        /// exception text replaces the report contents and the exception is passed on, so the
+        /// caller neither reports the file as packaged nor moves it.
         /// </summary>
         private void generaPacchetto(string filePath, int anno)
         {
@@ -834,6 +838,7 @@ namespace ValidazioneDichRespInvCiv
                     responseWriter.Write(ex.Message);
                     responseWriter.Close();
                 }
+                throw;
             }
         }
 
@@ -850,12 +855,10 @@ namespace ValidazioneDichRespInvCiv
             // Gestione speciale degli errori di Pattern
             if (args.Message.ToLower().Contains("pattern"))
             {
-                // Attribute and text nodes are looked up directly. For elements, the value
-                // captured during reading is reused.
-                if (this.reader.NodeType != XmlNodeType.Element)
-                {
-                    appInfoErrore = SchemaDichiarazioniInfo.GetAppInfoErrore(this.reader);
-                }
+                // The code is looked up on the node that failed: an attribute, the end of an
+                // element with content, or an empty element, which the reading loop has not
+                // reached yet.
+                appInfoErrore = SchemaDichiarazioniInfo.GetAppInfoErrore(this.reader);
 
                 if (!string.IsNullOrEmpty(appInfoErrore))
                 {

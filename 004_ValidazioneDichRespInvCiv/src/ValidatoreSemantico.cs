@@ -216,9 +216,10 @@ namespace ValidazioneDichRespInvCiv
                 {
                     try
                     {
-                        // Reset so a death date from a previous declaration is not carried over
-                        // into this one.
+                        // Reset so a death date or a birth year from a previous declaration is not
+                        // carried over into this one.
                         dataDecesso = null;
+                        annoNascitaTitolare = 0;
                         string chiaveDichiarazione = dichiarazione.Element("Anagrafica").Element("Stringa").Value;
                         // All dates are read as yyyyMMdd by fixed offsets: "20250315" gives 15
                         // March 2025. Strings shorter than 8 characters or invalid days throw and
@@ -365,10 +366,9 @@ namespace ValidazioneDichRespInvCiv
                                     try
                                     {
                                         dtDatoCalcoloCF = new DateTime(Int32.Parse(dichiarazione.Element("Anagrafica").Element("DatiAnagrafici_Tit").Element("DataNascita").Value.Trim().Substring(0, 4)), Int32.Parse(dichiarazione.Element("Anagrafica").Element("DatiAnagrafici_Tit").Element("DataNascita").Value.Trim().Substring(4, 2)), Int32.Parse(dichiarazione.Element("Anagrafica").Element("DatiAnagrafici_Tit").Element("DataNascita").Value.Trim().Substring(6, 2)));
-                                        // annoNascitaTitolare is a method-level variable and is
-                                        // set only when this parse succeeds; a declaration with no
-                                        // valid birth date keeps the year of the previous one for
-                                        // the M62 checks below.
+                                        // annoNascitaTitolare is set only when this parse
+                                        // succeeds; a declaration with no valid birth date keeps
+                                        // 0 and skips the M62 checks below.
                                         annoNascitaTitolare = Int32.Parse(dichiarazione.Element("Anagrafica").Element("DatiAnagrafici_Tit").Element("DataNascita").Value.Trim().Substring(0, 4));
                                     }
                                     catch
@@ -723,10 +723,9 @@ namespace ValidazioneDichRespInvCiv
                                 statoValidazione = Utility.StatoValidazione.ErroriBloccanti;
                                 this.flagPresenzaErroriBloccanti = true;
                             }
-                            // It reads an AttLavorativa child of AttLavorativa; when that is
-                            // missing the access throws inside the try below and the error is
-                            // swallowed, so M31 is logged only if such nested nodes exist.
-                            var nessunaAttLav = dichiarazione.Element("Modello").Element("ICLAV").Elements("Anno_ICLAV").Elements("AttLavorativa").Where(a => a.Elements("Periodi_ICLAV").Count() > 1).Where((XElement attLavorativa) => attLavorativa.Element("AttLavorativa").Element("FlagAttLav").Value == "0");
+                            // An AttLavorativa with "no activity" (FlagAttLav 0) and more than one
+                            // period gives M31.
+                            var nessunaAttLav = dichiarazione.Element("Modello").Element("ICLAV").Elements("Anno_ICLAV").Elements("AttLavorativa").Where(a => a.Elements("Periodi_ICLAV").Count() > 1).Where((XElement attLavorativa) => attLavorativa.Element("FlagAttLav").Value == "0");
                             try
                             {
                                 if (nessunaAttLav.Count() > 0)
@@ -1208,10 +1207,10 @@ namespace ValidazioneDichRespInvCiv
                                             statoValidazione = Utility.StatoValidazione.ErroriBloccanti;
                                             this.flagPresenzaErroriBloccanti = true;
                                         }
-                                        // Reads CF_rientrato again without a null test; a missing
-                                        // DatiAnagrafici_IF already reported as M76 then aborts
-                                        // the declaration here.
-                                        if (Verificatore.CodiceFiscaleValido(rappIf.Element("DatiAnagrafici_IF").Element("CF_rientrato").Value))
+                                        // Reads CF_rientrato again; a missing DatiAnagrafici_IF or
+                                        // CF_rientrato, already reported as M76, skips the
+                                        // document checks.
+                                        if (rappIf.Element("DatiAnagrafici_IF") != null && rappIf.Element("DatiAnagrafici_IF").Element("CF_rientrato") != null && Verificatore.CodiceFiscaleValido(rappIf.Element("DatiAnagrafici_IF").Element("CF_rientrato").Value))
                                         {
                                             if (rappIf.Element("DocRiconoscimento") == null)
                                             {
@@ -1650,6 +1649,8 @@ namespace ValidazioneDichRespInvCiv
         {
             int annoCorrente = this.GetAnnoCorrente;
             string annoScolastico = this.GetAnnoScolastico;
+            string annoScolasticoInizio = (this.GetAnnoPrecedente - 1) + "/" + this.GetAnnoPrecedente;
+            string annoScolasticoFine = this.GetAnnoPrecedente + "/" + (this.GetAnnoPrecedente + 1);
             if (dichiarazione.Element("Modello").Element("ICRIC").Element("FrequenzaDidattica") != null)
             {
                 XElement frequenzaDidattica = dichiarazione.Element("Modello").Element("ICRIC").Element("FrequenzaDidattica");
@@ -1688,9 +1689,9 @@ namespace ValidazioneDichRespInvCiv
                             }
                             else
                             {
-                                // Only the fixed school years 2016/2017 and 2017/2018 are
-                                // accepted, independent of GetAnnoScolastico.
-                                if (classe.Element("AnnoScolasticoScuolaObbligo").Value.Trim() != "2016/2017" && classe.Element("AnnoScolasticoScuolaObbligo").Value.Trim() != "2017/2018")
+                                // Only the two school years that span the previous year are
+                                // accepted: 2023/2024 and 2024/2025 for campaign 2025.
+                                if (classe.Element("AnnoScolasticoScuolaObbligo").Value.Trim() != annoScolasticoInizio && classe.Element("AnnoScolasticoScuolaObbligo").Value.Trim() != annoScolasticoFine)
                                 {
                                     Utility.AggiungiErrore(chiaveDichiarazione, "M134  | Anno scolastico scuola obbligo non valido.", '£', 0);
                                     statoValidazione = Utility.StatoValidazione.ErroriBloccanti;
@@ -1705,7 +1706,7 @@ namespace ValidazioneDichRespInvCiv
                             }
                             else
                             {
-                                if (classe.Element("AnnoScolasticoCambioIstituto").Value.Trim() != "2016/2017" && classe.Element("AnnoScolasticoCambioIstituto").Value.Trim() != "2017/2018")
+                                if (classe.Element("AnnoScolasticoCambioIstituto").Value.Trim() != annoScolasticoInizio && classe.Element("AnnoScolasticoCambioIstituto").Value.Trim() != annoScolasticoFine)
                                 {
                                     Utility.AggiungiErrore(chiaveDichiarazione, "M135  | Anno scolastico cambio istituto non valido.", '£', 0);
                                     statoValidazione = Utility.StatoValidazione.ErroriBloccanti;

@@ -37,8 +37,8 @@ namespace ValidazioneDichRespInvCiv
             // These fixed offsets need at least 15 characters; a shorter code throws
             // ArgumentOutOfRangeException, and the exception reaches the caller because the checks
             // above only reject blank input.
-            string cons_Cod = codicefiscale.Substring(0, 3);
-            string cons_nom = codicefiscale.Substring(3, 3);
+            string cons_Cod = codicefiscale.Substring(0, 3).ToUpper();
+            string cons_nom = codicefiscale.Substring(3, 3).ToUpper();
             string data_nas = codicefiscale.Substring(6, 2);
             string sesso = codicefiscale.Substring(8, 1);
             string codcom = codicefiscale.Substring(9, 2); //non ci serve
@@ -117,8 +117,8 @@ namespace ValidazioneDichRespInvCiv
                         break;
                 }
 
-                // The built letters are uppercase and the comparison is ordinal, so the code's
-                // first three characters must be uppercase to match.
+                // The built letters and the code's letters are both uppercase, so the comparison
+                // holds for a code given in lowercase too.
                 if (cons_Cod.Replace("'", "") != consol)
                 {
                     // "T" is the holder, "R" the legal representative and "P" the person filing.
@@ -417,8 +417,8 @@ namespace ValidazioneDichRespInvCiv
                     somma1 += codiceFiscale_[i] - 65;
                 }
 
-                somma1 += int.Parse(codiceFiscale_[7].ToString());
-                somma1 += int.Parse(codiceFiscale_[9].ToString());
+                somma1 += codiceFiscale_[7] >= 'A' ? codiceFiscale_[7] - 65 : int.Parse(codiceFiscale_[7].ToString());
+                somma1 += codiceFiscale_[9] >= 'A' ? codiceFiscale_[9] - 65 : int.Parse(codiceFiscale_[9].ToString());
                 somma1 += codiceFiscale_[11] - 65;
                 if (codiceFiscale_[13] >= 'A')
                 {
@@ -451,13 +451,17 @@ namespace ValidazioneDichRespInvCiv
         public static void DataNascitaSessoDaCodiceFiscale(string codicefiscale, ref DateTime[] datanascita, ref string sesso)
         {
             codicefiscale = codicefiscale.ToUpper();
+            // In an omocodic code the letters L to V stand for the digits 0 to 9 of the date.
+            foreach (int i in new int[] { 6, 7, 9, 10 })
+                if ("LMNPQRSTUV".IndexOf(codicefiscale[i]) >= 0)
+                    codicefiscale = codicefiscale.Substring(0, i) + "LMNPQRSTUV".IndexOf(codicefiscale[i]) + codicefiscale.Substring(i + 1);
 
             string consCod = codicefiscale.Substring(0, 3);
             string consNom = codicefiscale.Substring(3, 3);
             DateTime data = DateTime.MinValue;
             DateTime data1 = DateTime.MinValue;
 
-            // Positions 6–7 must be two digits here; int.Parse throws otherwise.
+            // Positions 6–7 must be two digits here, once substituted; int.Parse throws otherwise.
             int aa = int.Parse(codicefiscale.Substring(6, 2));
             string annoN = string.Empty;
             string annoN1 = string.Empty;
@@ -599,7 +603,7 @@ namespace ValidazioneDichRespInvCiv
             if (stringa.Length != startLength && stringa.Length != endLength)
                 return false;
 
-            int ele3prec = System.Convert.ToInt32(stringa.Substring(16, 1));
+            int ele3prec = int.TryParse(stringa.Substring(16, 1), out n) ? n : 0;
 
             bool AA_Data2014 = false;
             // Characters 0–15 hold a tax code; a failure here marks the result false.
@@ -697,7 +701,7 @@ namespace ValidazioneDichRespInvCiv
             string regx;
             Regex r;
             Match match;
-            switch (tipoForn.ToUpper())
+            switch (tipoForn.ToUpper().Trim())
             {
                 case "CAF":
                     // The pattern is not anchored, so any three consecutive digits inside
@@ -1009,11 +1013,14 @@ namespace ValidazioneDichRespInvCiv
             int contaConsonanti = 0;
             int contaVocali = 0;
 
-            stringa = stringa.ToUpper();
+            // Decomposed, an accented letter is its plain letter followed by the accent mark.
+            stringa = stringa.ToUpper().Normalize(System.Text.NormalizationForm.FormD);
             for (int i = 0; i < stringa.Length; i++)
             {
-                // Anything not in A,E,I,O,U counts as a consonant, including digits, hyphens and
-                // accented letters, so such characters shift the letters chosen.
+                // Only letters count: accent marks, hyphens and digits are skipped. Any letter not
+                // in A,E,I,O,U counts as a consonant.
+                if (!char.IsLetter(stringa[i]))
+                    continue;
                 if (!elencoVocaliControllo.Contains(stringa[i]))
                 {
                     // Keys are 0-based insertion indices, which is why callers read

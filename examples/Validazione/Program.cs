@@ -18,7 +18,7 @@ namespace Validazione
                 return 1;
             }
 
-            new ValidatoreDichiarazioni(args[0]).Valida();
+            new ValidatoreDichiarazioni(Path.GetFullPath(args[0])).Valida();
 
             foreach (string esito in Directory.GetFiles(Path.Combine(args[0], "Controllo", "Esito"), "*.txt"))
             {

@@ -71,6 +71,12 @@ namespace DichiarazioniOffline.Tests
             Assert.Equal("CAF NAPOLI", aggiornato.Denominazione);
             Assert.Equal("VIA TOLEDO 2", aggiornato.Indirizzo.Via);
             Assert.Equal(2, aggiornato.IdTipoDomiciliazione);
+
+            // A declaration reads the same supplier, address and municipality included.
+            bl.ICLAVInsert(Dati.Dichiarazione<ICLAV>(2, "RSSMRA70A01H501S5221000000012H00", "RSSMRA70A01H501S", "ROSSI", "MARIO"));
+            var dichiarazione = bl.ICLAV_Get(bl.DichiarazioneRicerca(2, null, null).Single().Id, 2025);
+            Assert.Equal("VIA TOLEDO 2", dichiarazione.AnagraficaFornitore.Indirizzo.Via);
+            Assert.Equal("F839", dichiarazione.AnagraficaFornitore.Indirizzo.StatoPVComune.Comune);
         }
     }
 }

@@ -55,6 +55,11 @@ namespace DichiarazioniOffline.Tests
             Assert.Equal(new DateTime(2024, 3, 1), letta.RicoveroAnnoPrecedente.Periodi.Single().Al);
 
             EliminaEVerifica(letta, "ICRIC_Accompagnamento", "Ricoveri", "PeriodiRicoveri");
+
+            // With the certificate delivered no stay is stored, and the declaration still goes.
+            d.IsConsegnatoCert = true;
+            Assert.True(bl.ICRIC_AccompagnamentoInsert(d));
+            EliminaEVerifica(bl.ICRIC_AccompagnamentoGet(IdDi(1, "VRDLCU15C15F839M"), 2025), "ICRIC_Accompagnamento");
         }
 
         [Fact]

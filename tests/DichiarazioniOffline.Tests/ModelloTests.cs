@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
+using System.Net;
 using DichiarazioniOfflineWPF.Model;
 using Xunit;
 
@@ -34,6 +35,26 @@ namespace DichiarazioniOffline.Tests
 
             d.Anagrafica.Titolare.CodiceFiscale = "RSSMRA70A01";
             Assert.Contains(Valida(d), r => r.MemberNames.Contains("CodiceFiscale"));
+
+            // The certificate check is registered once, however many models are built.
+            Assert.Single(ServicePointManager.ServerCertificateValidationCallback.GetInvocationList());
+        }
+
+        [Fact]
+        public void PartiDellaDichiarazione_RegoleProprie()
+        {
+            // The delegation's own rules: issue date after expiry.
+            var delega = new DatiDelega { DataDelega = new DateTime(2025, 2, 1), NumeroDelega = "D-1", Numero = "CA1", RilasciatoDa = "COMUNE", DataRilascio = new DateTime(2030, 1, 1), DataScadenza = new DateTime(2020, 1, 1) };
+            Assert.Contains(Valida(delega), r => r.MemberNames.Contains("DataRilascio"));
+
+            var titolare = new Titolare { CodiceFiscale = "RSSMRA70A01H501S", Cognome = "ROSSI", Nome = "MARIO" };
+            Assert.Contains(Valida(titolare), r => r.MemberNames.Contains("IdTipoStatoCivile"));
+            titolare.IdTipoStatoCivile = 1;
+            Assert.Empty(Valida(titolare));
+
+            var indirizzo = new Indirizzo { Cap = "80100" };
+            indirizzo.Cap = null;
+            Assert.Null(indirizzo.Cap);
         }
 
         [Fact]
@@ -67,6 +88,14 @@ namespace DichiarazioniOffline.Tests
             Assert.True(modifiche.IsModified);
             Assert.True(modifiche.Anagrafica.Titolare.IsModified);
             Assert.Null(modifiche.Contatto);
+
+            // A list emptied to null on the main object: every compared item comes back deleted.
+            var ricovero = new Ricovero();
+            ricovero.Periodi.Add(new Periodo { Dal = new DateTime(2024, 1, 1), Al = new DateTime(2024, 2, 1) });
+            var senzaPeriodi = (Ricovero)DataUtils.CompareUtils.CloneBaseObject(ricovero, true);
+            senzaPeriodi.Periodi = null;
+            var eliminati = (Ricovero)DataUtils.CompareUtils.GetChanges(senzaPeriodi, ricovero, true);
+            Assert.True(eliminati.Periodi.Single().IsDeleted);
 
             var copie = new List<ICLAV>();
             DataUtils.CopyList(new List<ICLAV> { d }, copie);

@@ -63,6 +63,23 @@ namespace DichiarazioniOffline.Tests
         }
 
         [Fact]
+        public void Legittimato_SenzaDatiDelRappresentanteA71()
+        {
+            Assert.Equal(Utility.StatoValidazione.ErroriBloccanti, Valida("ICLAV", "<TipoDichiarante>T</TipoDichiarante>",
+                "<TipoDichiarante>L</TipoDichiarante><TipoSoggLegittimato>F</TipoSoggLegittimato><DataDecesso>20240601</DataDecesso>"));
+            Assert.Contains("A71", Codici("RSSMRA70A01H501S5120100000002O00"));
+            Assert.False(Utility.ListaNotificheValidazione.ContainsKey("Dichiarazioni"));
+        }
+
+        [Fact]
+        public void FrequenzaDidattica_AnniScolasticiDellaCampagna()
+        {
+            Assert.Equal(Utility.StatoValidazione.Valido, Valida("ICRIC", "<FrequenzaDidattica/>",
+                "<FrequenzaDidattica><Classe><AnnoScolasticoScuolaObbligo>2024/2025</AnnoScolasticoScuolaObbligo><AnnoScolasticoCambioIstituto>2023/2024</AnnoScolasticoCambioIstituto>"
+                + "<Tipo>1</Tipo><FlagVariazioneStruttura>0</FlagVariazioneStruttura></Classe></FrequenzaDidattica>"));
+        }
+
+        [Fact]
         public void RappresentanteLegale_ProvinciaDiNascitaM103Warning()
         {
             Assert.Equal(Utility.StatoValidazione.ErroriNonBloccanti, Valida("ICRIC", "<ProvinciaNascita>NA", "<ProvinciaNascita>RM"));

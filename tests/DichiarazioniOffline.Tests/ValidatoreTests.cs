@@ -136,6 +136,7 @@ namespace DichiarazioniOffline.Tests
             Scrivi("pattern", Pacchetto("ICLAV", "<Sede>1300</Sede>", "<Sede>13A0</Sede>"));
             Scrivi("warning", Pacchetto("ICRIC", "<CAP>80100</CAP></ResidenzaDichiarante>", "<CAP>8O100</CAP></ResidenzaDichiarante>"));
             Scrivi("enumerazione", Pacchetto("ICLAV", "<Categoria>044", "<Categoria>099"));
+            Scrivi("capvuoto", Pacchetto("ICRIC", "<CAP>80100</CAP></ResidenzaDichiarante>", "<CAP/></ResidenzaDichiarante>"));
 
             new ValidatoreDichiarazioni(cartella).Valida();
 
@@ -147,6 +148,9 @@ namespace DichiarazioniOffline.Tests
             Assert.Contains("Documento XML non conforme allo schema", Esito("enumerazione"));
             Assert.Contains("'Categoria'", Esito("enumerazione"));
             Assert.True(In("ElabConErrori", "enumerazione"));
+            // An empty element gets its own code too.
+            Assert.Contains("W01 | CAP", Esito("capvuoto"));
+            Assert.True(In("Elab", "capvuoto"));
         }
 
         [Fact]
@@ -156,6 +160,13 @@ namespace DichiarazioniOffline.Tests
             Assert.Equal("Valido", new ValidatoreDichiarazioni(cartella).ValidaSingoloFile(file));
             Assert.True(In("Elab", "singolo"));
             Assert.Equal(Pacchetto("ACC_AS_PS"), Spacchetta("singolo"));
+        }
+
+        [Fact]
+        public void ValidaSingoloFile_FileMancante()
+        {
+            new ValidatoreDichiarazioni(cartella).ValidaSingoloFile(Path.Combine(cartella, "mancante.xml"));
+            Assert.Contains("mancante.xml", Esito("mancante"));
         }
 
         [Fact]

@@ -31,6 +31,15 @@ namespace DichiarazioniOffline.Tests
             // Check letters right, but the year is 2024 or the codice fiscale is wrong.
             Assert.False(Verificatore.StringaValida("RSSMRA70A01H501S4120100000002X00"));
             Assert.False(Verificatore.StringaValida("RSSMRA70A01H501T5120100000002E00"));
+            // A letter where the year's digit goes.
+            Assert.False(Verificatore.StringaValida("RSSMRA70A01H501SX120100000002O00"));
+        }
+
+        [Fact]
+        public void UtentePerifericoValido_TipoFornitoreConSpazi()
+        {
+            Assert.True(Verificatore.UtentePerifericoValido("000", true, " CAF ", "1"));
+            Assert.False(Verificatore.UtentePerifericoValido("ABC", true, " CAF ", "1"));
         }
     }
 }

@@ -46,7 +46,7 @@ namespace DichiarazioniOfflineWPF.Model
 
         [DisplayName("Email")]
         [DataType(DataType.EmailAddress)]
-        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&amp;])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non corretto per il campo email")]
+        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non corretto per il campo email")]
         public string Email
         {
             get
@@ -66,7 +66,7 @@ namespace DichiarazioniOfflineWPF.Model
 
         [DisplayName("Email")]
         [DataType(DataType.EmailAddress)]
-        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&amp;])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non corretto per il campo email di conferma")]
+        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non corretto per il campo email di conferma")]
         public string EmailConferma
         {
             get
@@ -109,7 +109,7 @@ namespace DichiarazioniOfflineWPF.Model
         [DefaultValueAttribute("")]
         [DisplayName("Pec")]
         [DataType(DataType.EmailAddress)]
-        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&amp;])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non correttoper il campo pec")]
+        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non correttoper il campo pec")]
         public string Pec
         {
             get
@@ -131,7 +131,7 @@ namespace DichiarazioniOfflineWPF.Model
         [DefaultValueAttribute("")]
         [DisplayName("Pec")]
         [DataType(DataType.EmailAddress)]
-        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&amp;])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non corretto per il campo pec di conferma")]
+        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non corretto per il campo pec di conferma")]
         public string PecConferma
         {
             get

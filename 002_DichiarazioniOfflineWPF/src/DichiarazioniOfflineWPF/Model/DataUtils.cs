@@ -752,16 +752,22 @@ namespace DichiarazioniOfflineWPF.Model
                             else
                             {
                                 // Compare items absent from list1 by IdBaseObjectModel were
-                                // removed. They are re-added as flagged copies so the deletion
-                                // survives in the diff. Ids must be unique within a list for this
-                                // matching.
-                                IEnumerable<BaseModel> deletedItems = list2.Where(findDelOld =>
+                                // removed; with no list1 at all, every compare item was. They are
+                                // re-added as flagged copies so the deletion survives in the diff.
+                                // Ids must be unique within a list for this matching.
+                                IEnumerable<BaseModel> deletedItems = list2.Where(findDelOld => list1 == null ||
                                     !list1.Select(findDelNew => findDelNew.IdBaseObjectModel).Contains(findDelOld.IdBaseObjectModel));
+                                // The clone has no list either, so a new one of the property's
+                                // type is set on it to hold the deletions.
                                 if (deletedItems.Count() > 0 && list1 == null)
                                 {
-                                    ConstructorInfo listCtor = cloneList.GetType().GetConstructor(new Type[0]);
+                                    ConstructorInfo listCtor = prop.PropertyType.GetConstructor(new Type[0]);
                                     if (listCtor != null)
-                                        prop.SetValue(cloneList, listCtor.Invoke(null), null);
+                                    {
+                                        cloneValue = listCtor.Invoke(null);
+                                        prop.SetValue(clone, cloneValue, null);
+                                        cloneList = GetList(cloneValue);
+                                    }
                                 }
                                 foreach (BaseModel deleted in deletedItems)
                                 {

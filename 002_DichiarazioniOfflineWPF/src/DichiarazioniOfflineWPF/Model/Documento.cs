@@ -188,7 +188,7 @@ namespace DichiarazioniOfflineWPF.Model
     /// A delegation document: an identity document plus the delegation date and protocol number.
     /// </summary>
     [Serializable]
-    public class DatiDelega : Documento
+    public class DatiDelega : Documento, IValidatableObject
     {
         #region Field
         private DateTime? _DataDelega = null;
@@ -238,8 +238,8 @@ namespace DichiarazioniOfflineWPF.Model
 
         #region IValidatableObject Members
         /// <summary>
-        /// This hides Documento.Validate. Callers must hold a DatiDelega reference to get the
-        /// delegation and date checks.
+        /// This hides Documento.Validate. The class lists IValidatableObject again, so the
+        /// Validator reaches this version and its delegation and date checks.
         /// </summary>
         public new IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
         {

@@ -30,10 +30,10 @@ namespace DichiarazioniOfflineWPF.Model
             {
                 // The comparison uses the untrimmed value, so assigning " 12345" after "12345"
                 // stores the same text again and still raises the notification. A null value
-                // throws at Trim().
+                // clears the postcode.
                 if (value != _Cap)
                 {
-                    _Cap = value.Trim();
+                    _Cap = value == null ? null : value.Trim();
                     NotifyPropertyChanged("Cap");
                 }
             }

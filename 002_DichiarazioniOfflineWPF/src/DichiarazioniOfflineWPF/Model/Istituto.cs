@@ -48,7 +48,7 @@ namespace DichiarazioniOfflineWPF.Model
         /// Required.
         /// </summary>
         [DisplayName("CF / Partita IVA")]
-        [RegularExpression(@"^[A-Za-z]{6}[LMNPQRSTUVlmnopqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnopqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnopqrstuv0-9]{3}[A-Za-z]{1}$|^[0-9]{11}$", ErrorMessage = "Codice fiscale / Partita IVA non corretto")]
+        [RegularExpression(@"^[A-Za-z]{6}[LMNPQRSTUVlmnpqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnpqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnpqrstuv0-9]{3}[A-Za-z]{1}$|^[0-9]{11}$", ErrorMessage = "Codice fiscale / Partita IVA non corretto")]
         public string CodiceFiscale
         {
             get { return _CodiceFiscale; }

@@ -38,7 +38,7 @@ namespace DichiarazioniOfflineWPF.Model
         /// the listed letters, so "RSSMRA80A01H501U" and a copy with some digits replaced by those
         /// letters both match.
         /// </summary>
-        [RegularExpression(@"^[A-Za-z]{6}[LMNPQRSTUVlmnopqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnopqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnopqrstuv0-9]{3}[A-Za-z]{1}$", ErrorMessage = "Codice fiscale non corretto")]
+        [RegularExpression(@"^[A-Za-z]{6}[LMNPQRSTUVlmnpqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnpqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnpqrstuv0-9]{3}[A-Za-z]{1}$", ErrorMessage = "Codice fiscale non corretto")]
         [StringLength(16, ErrorMessage = "Lunghezza massima 16 caratteri")]
         public string CodiceFiscale
         {

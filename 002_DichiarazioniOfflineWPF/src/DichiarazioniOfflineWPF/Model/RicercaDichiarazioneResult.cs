@@ -64,7 +64,7 @@ namespace DichiarazioniOfflineWPF.Model
         /// This is the same tax-code pattern as in the search criteria. Keep the two in step, or a
         /// code accepted in the search will fail validation here.
         /// </summary>
-        [RegularExpression(@"^[A-Za-z]{6}[LMNPQRSTUVlmnopqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnopqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnopqrstuv0-9]{3}[A-Za-z]{1}$", ErrorMessage = "Codice fiscale non corretto")]
+        [RegularExpression(@"^[A-Za-z]{6}[LMNPQRSTUVlmnpqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnpqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnpqrstuv0-9]{3}[A-Za-z]{1}$", ErrorMessage = "Codice fiscale non corretto")]
         [StringLength(16, ErrorMessage = "Lunghezza massima 16 caratteri")]
         public string CodiceFiscale
         {

@@ -18,7 +18,7 @@ namespace DichiarazioniOfflineWPF.Model
             set { _CodiceTipoStatoCivile = value; NotifyPropertyChanged("CodiceTipoStatoCivile"); }
         }
 
-        [Required(ErrorMessage = "{0} obbligatorio")]
+        [Range(1, int.MaxValue, ErrorMessage = "{0} obbligatorio")]
         [DisplayName("Stato Civile")]
         public int IdTipoStatoCivile
         {

@@ -94,7 +94,7 @@ private String _CodFiscPIva;
 /// The first branch matches a 16-character codice fiscale, where each digit position also accepts a
 /// set of letters. The second matches an 11-digit partita IVA. StringLength caps both at 16.
 /// </summary>
-[RegularExpression(@"^[A-Za-z]{6}[LMNPQRSTUVlmnopqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnopqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnopqrstuv0-9]{3}[A-Za-z]{1}$|^[0-9]{11}$", ErrorMessage = "Codice fiscale non corretto")]
+[RegularExpression(@"^[A-Za-z]{6}[LMNPQRSTUVlmnpqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnpqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnpqrstuv0-9]{3}[A-Za-z]{1}$|^[0-9]{11}$", ErrorMessage = "Codice fiscale non corretto")]
 [DisplayName("CF / Partita IVA")]
 [StringLength(16, ErrorMessage = "Lunghezza massima 16 caratteri per CF e 11 caratteri per Partita IVA")]
 [Required(ErrorMessage = "{0} obbligatorio")]

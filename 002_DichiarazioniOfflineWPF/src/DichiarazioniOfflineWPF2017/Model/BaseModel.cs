@@ -29,8 +29,10 @@ private String _IdBaseObjectModel = Guid.NewGuid().ToString();
 
 
 public BaseModel() {
-	// This callback is process-wide, and every instance adds it again. It decides server
-	// certificate acceptance for all ServicePointManager connections, not just for this object.
+	// This callback is process-wide. It decides server certificate acceptance for all
+	// ServicePointManager connections, not just for this object; each instance takes off the copy
+	// an earlier one added, so it is registered once.
+	ServicePointManager.ServerCertificateValidationCallback -= new RemoteCertificateValidationCallback(ValidateCertificate);
 	ServicePointManager.ServerCertificateValidationCallback += new RemoteCertificateValidationCallback(ValidateCertificate);
 
 }

@@ -53,7 +53,7 @@ namespace DichiarazioniOfflineWPF2017.Model
         }
 
         [DisplayName("Email")]
-        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&amp;])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non corretto per il campo email")]
+        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non corretto per il campo email")]
         [DataType(DataType.EmailAddress)]
         public string Email
         {
@@ -72,7 +72,7 @@ namespace DichiarazioniOfflineWPF2017.Model
         }
 
         [DisplayName("Email")]
-        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&amp;])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non corretto per il campo email di conferma")]
+        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non corretto per il campo email di conferma")]
         [DataType(DataType.EmailAddress)]
         public string EmailConferma
         {
@@ -111,7 +111,7 @@ namespace DichiarazioniOfflineWPF2017.Model
         /// <summary>
         /// DefaultValue is only metadata. It does not initialise the field, which starts as null.
         /// </summary>
-        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&amp;])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non correttoper il campo pec")]
+        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non correttoper il campo pec")]
         [DataType(DataType.EmailAddress)]
         [DisplayName("Pec")]
         [DefaultValue("")]
@@ -133,7 +133,7 @@ namespace DichiarazioniOfflineWPF2017.Model
 
         [DefaultValue("")]
         [DisplayName("Pec")]
-        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&amp;])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non corretto per il campo pec di conferma")]
+        [RegularExpression(@"^([0-9a-zA-Z]+[-._+&])*[0-9a-zA-Z]+@([-0-9a-zA-Z]+[.])+[a-zA-Z]{2,6}$", ErrorMessage = "Formato non corretto per il campo pec di conferma")]
         [DataType(DataType.EmailAddress)]
         public string PecConferma
         {

@@ -22,7 +22,7 @@ namespace DichiarazioniOfflineWPF2017.Model
         [DisplayName("Codice Fiscale")]
         [Required(ErrorMessage = "{0} obbligatorio")]
         [StringLength(16, ErrorMessage="Lunghezza massima 16 caratteri")]
-        [RegularExpression("^[A-Za-z]{6}[LMNPQRSTUVlmnopqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnopqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnopqrstuv0-9]{3}[A-Za-z]{1}$", ErrorMessage = "Codice fiscale non corretto")]
+        [RegularExpression("^[A-Za-z]{6}[LMNPQRSTUVlmnpqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnpqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnpqrstuv0-9]{3}[A-Za-z]{1}$", ErrorMessage = "Codice fiscale non corretto")]
         public string CodiceFiscale
         {
             get

@@ -61,7 +61,7 @@ namespace DichiarazioniOfflineWPF2017.Model
         /// at 7-8, 10-11 and 13-15. A null value passes, because RegularExpression and StringLength
         /// both accept null.
         /// </summary>
-        [RegularExpression("^[A-Za-z]{6}[LMNPQRSTUVlmnopqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnopqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnopqrstuv0-9]{3}[A-Za-z]{1}$", ErrorMessage = "Codice fiscale non corretto")]
+        [RegularExpression("^[A-Za-z]{6}[LMNPQRSTUVlmnpqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnpqrstuv0-9]{2}[A-Za-z]{1}[LMNPQRSTUVlmnpqrstuv0-9]{3}[A-Za-z]{1}$", ErrorMessage = "Codice fiscale non corretto")]
         [StringLength(16, ErrorMessage = "Lunghezza massima 16 caratteri")]
         public string CodiceFiscale
         {
@@ -183,12 +183,9 @@ namespace DichiarazioniOfflineWPF2017.Model
 
         }
         /// <summary>
-        /// The alternation is not grouped, so ^ binds only to the 22-character branch and the
-        /// 32-character branch has no anchors. DataAnnotations also requires the whole value to
-        /// match, so in practice a value passes only if it is exactly 22 or 32 uppercase letters or
-        /// digits.
+        /// Exactly 22 or 32 uppercase letters or digits.
         /// </summary>
-        [RegularExpression("^[A-Z0-9]{22}|[A-Z0-9]{32}")]
+        [RegularExpression("^([A-Z0-9]{22}|[A-Z0-9]{32})$")]
         [DisplayName("Stringa")]
         [Required(ErrorMessage = "{0} obbligatorio")]
         public string StringaValue

@@ -36,7 +36,7 @@ namespace DichiarazioniOfflineWPF2017.Model
             }
         }
         [DisplayName("Stato Civile")]
-        [Required(ErrorMessage = "{0} obbligatorio")]
+        [Range(1, int.MaxValue, ErrorMessage = "{0} obbligatorio")]
         public int IdTipoStatoCivile
         {
             get

@@ -19,7 +19,7 @@ namespace DichiarazioniOfflineWPF2017.Model
 
         public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
         {
-            return null;
+            return new List<ValidationResult>();
         }
         #endregion
 
@@ -38,7 +38,7 @@ namespace DichiarazioniOfflineWPF2017.Model
         /// </summary>
         private IEnumerable<ValidationResult> ValidateObject(ValidationContext validationContext)
         {
-              return null;
+              return new List<ValidationResult>();
         }
 
         /// <summary>
