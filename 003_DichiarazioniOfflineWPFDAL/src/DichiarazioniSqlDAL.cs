@@ -1612,20 +1612,9 @@ namespace DichiarazioniOfflineWPF.DAL
         {
             try
             {
-                // The same split as AnagraficaFornitoreGet: the address from Via, its state,
-                // province and municipality from Provincia, the contact from Telefono.
-                var res =
-                    SqlMapper.Query<AnagraficaFornitore, Indirizzo, StatoPVComune, Contatto, AnagraficaFornitore>(this.Connection,
-                        this.GetCommand("cmdAnagraficaFornitoreGet"), (forn, ind, statopvcomune, cont) =>
-                                        {
-                                            if (ind != null)
-                                                forn.Indirizzo = ind;
-                                            if (ind != null && statopvcomune != null)
-                                                ind.StatoPVComune = statopvcomune;
-                                            if (cont != null)
-                                                forn.Contatto = cont;
-                                            return forn;
-                                        }, null, null, false, "Via, Provincia, Telefono").FirstOrDefault();
+                // The supplier is read as AnagraficaFornitoreGet reads it: address, its state,
+                // province and municipality, and contact.
+                var res = this.AnagraficaFornitoreGet();
                 if (res != null)
                 {
                     if (dichiarazione.AnagraficaFornitore == null)

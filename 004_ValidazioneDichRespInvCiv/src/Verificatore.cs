@@ -453,8 +453,11 @@ namespace ValidazioneDichRespInvCiv
             codicefiscale = codicefiscale.ToUpper();
             // In an omocodic code the letters L to V stand for the digits 0 to 9 of the date.
             foreach (int i in new int[] { 6, 7, 9, 10 })
-                if ("LMNPQRSTUV".IndexOf(codicefiscale[i]) >= 0)
-                    codicefiscale = codicefiscale.Substring(0, i) + "LMNPQRSTUV".IndexOf(codicefiscale[i]) + codicefiscale.Substring(i + 1);
+            {
+                int cifra = "LMNPQRSTUV".IndexOf(codicefiscale[i]);
+                if (cifra >= 0)
+                    codicefiscale = codicefiscale.Substring(0, i) + cifra + codicefiscale.Substring(i + 1);
+            }
 
             string consCod = codicefiscale.Substring(0, 3);
             string consNom = codicefiscale.Substring(3, 3);
